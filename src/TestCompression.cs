@@ -1,0 +1,11 @@
+using UnityEngine;
+using Newtonsoft.Json;
+public class TestCompression : MonoBehaviour {
+	
+	void Start () {
+    }
+
+    void Update () {
+	
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace UnityEngine.UI.Extensions
+{
+    [System.Serializable]
+    public struct Vector3_Array2D
+    {
+        [SerializeField]
+        public Vector3[] array;
+        /// <summary>
+        /// A default struct has a null array, so indexing it throws NullReferenceException.
+        /// </summary>
+        public Vector3 this[int _idx]
+        {
+            get
+            {
+                return array[_idx];
+            }
+            set
+            {
+                array[_idx] = value;
+            }
+        }
+    }
+}
