@@ -79,6 +79,7 @@ public class ApplicationModel : MonoBehaviour
     public static int resurrectionVideoTime = 0;
     public enum GameType
     {
+        Classic,
         LAPS = 1,
         CUBES = 2,
         RINGS = 3,

@@ -18,4 +18,5 @@ public abstract class InterstitialBroker : ADBroker
     {
         base.Show();
     }
+    public override void Hide() { }
 }

@@ -1792,7 +1792,7 @@ public class LapsPlayManager : PlayController
             // false in this branch.
             if (!learnBombProp && ApplicationModel.StarNum - ApplicationLapsModel.BombPropCostStarNum < 0)
             {
-                LogController.GamePropClick(ApplicationLapsModel.BombPropCostStarNum, LogModel.Instance.propName.boom, isSuccess:false);
+                LogController.GamePropClick(ApplicationLapsModel.BombPropCostStarNum, LogModel.Instance.propName.boom, status:false);
                 OpenStore();
                 ADS.Instance.showToast("星星数量不足");
                 
@@ -1802,7 +1802,7 @@ public class LapsPlayManager : PlayController
             if (!learnBombProp)
             {
                 
-                LogController.GamePropClick(ApplicationLapsModel.BombPropCostStarNum, LogModel.Instance.propName.boom, isSuccess: true);
+                LogController.GamePropClick(ApplicationLapsModel.BombPropCostStarNum, LogModel.Instance.propName.boom, status: true);
                 LogController.PropConsumeStarEvent(LogModel.Instance.propName.boom, ApplicationLapsModel.BombPropCostStarNum, GameFinalData.LapsSceneName);
                 
                 ApplicationModel.StarNum -= ApplicationLapsModel.BombPropCostStarNum;
@@ -1866,7 +1866,7 @@ public class LapsPlayManager : PlayController
             if (!learnBombProp)
             {
                 
-                LogController.GamePropClick(ApplicationLapsModel.BombPropCostStarNum, LogModel.Instance.propName.boom, isSuccess: true);
+                LogController.GamePropClick(ApplicationLapsModel.BombPropCostStarNum, LogModel.Instance.propName.boom, status: true);
                 LogController.PropConsumeStarEvent(LogModel.Instance.propName.boom, ApplicationLapsModel.BombPropCostStarNum, GameFinalData.LapsSceneName);
                 
                 // The rewarded-ad path counts the use but does not deduct stars.

@@ -444,7 +444,7 @@ public class LogController : MonoBehaviour
 	/**
 	 * 首页购买无广告结果
 	 */
-	public static void HomeNoAdPurchaseResult(string name, string price, string status,string receipt,string transactionID)
+	public static void HomeNoAdPurchaseResult(string name, string price, string status,string receipt = null,string transactionID = null)
 	{
 		Dictionary<string, string> dic = new Dictionary<string, string> {
 			{ "name",name},
@@ -585,7 +585,7 @@ public class LogController : MonoBehaviour
 		StatisticsController.Instance.LogEventWithParamCount("store_purchase_click", dic); 
 	}
 	
-	public static void StorePurchaseResult(string name, string price, string status,string receipt,string transactionID)
+	public static void StorePurchaseResult(string name, string price, string status,string receipt = null,string transactionID = null)
 	{
 		Dictionary<string, string> dic = new Dictionary<string, string> {
 			{ "origin",LogModel.Instance.storeOrigin},

@@ -32,4 +32,5 @@ public abstract class RewardVideoBroker : ADBroker {
     {
         base.Show();
     }
+    public override void Hide() { }
 }

@@ -16,6 +16,7 @@ public static partial class Scenes
     public static bool Build(string name)
     {
         if (!builders.TryGetValue(name, out var build)) return false;
+        Persistent();
         build();
         SceneKit.FillNulls();
         return true;

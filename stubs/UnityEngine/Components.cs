@@ -231,6 +231,12 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
     }
     public class Collider : Component { public bool enabled { get; set; } = true; }
+    public class CharacterController : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2;
+    }
     public struct RaycastHit
     {
         public Collider collider { get; set; }
@@ -270,6 +276,7 @@ namespace UnityEngine
             public bool playOnAwake { get; set; } = true;
             public MinMaxGradient startColor { get; set; } = Color.white;
             public MinMaxCurve startLifetime { get; set; } = 1;
+            public float startLifetimeMultiplier { get => startLifetime.constant; set => startLifetime = value; }
             public MinMaxCurve startSpeed { get; set; } = 1;
             public MinMaxCurve startSize { get; set; } = 1;
             public float simulationSpeed { get; set; } = 1;

@@ -31,6 +31,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects = new List<GameObject>(); behaviours = new List<Behaviour>();
             coroutines = new List<Coroutine>(); invokes = new List<InvokeEntry>();
             pendingDestroy = new List<(Object, float)>();

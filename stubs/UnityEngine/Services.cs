@@ -164,6 +164,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
+        public static bool GetKey(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKey(k);
+        public static bool GetKeyUp(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKeyUp(k);
         public static bool GetMouseButton(int b) => b == 0 && mouseHeld;
         public static bool GetMouseButtonDown(int b) => b == 0 && mouseDown;
         public static bool GetMouseButtonUp(int b) => b == 0 && mouseUp;
@@ -238,6 +240,13 @@ namespace UnityEngine
         public static void Quit(int exitCode) => Quit();
         public static void OpenURL(string url) => Debug.Log("[app] open url " + url);
         internal static void ResetState() { isQuitting = false; quitting = null; }
+    }
+
+    public class Display
+    {
+        public static Display main { get; } = new Display();
+        public int systemWidth => Screen.width;
+        public int systemHeight => Screen.height;
     }
 
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
