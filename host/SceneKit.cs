@@ -39,6 +39,10 @@ public static class SceneKit
         return c;
     }
 
+    /// <summary>An object already built in this scene (active or not), by name; another builder's part is found this way.</summary>
+    public static GameObject Named(string name) =>
+        Engine.AllObjects().FirstOrDefault(g => g.name == name) ?? throw new ArgumentException("no object named " + name);
+
     /// <summary>Sets a serialized field (public or private, in the class or its bases) as the scene file would.</summary>
     public static void Set(object target, string field, object value)
     {

@@ -1,4 +1,6 @@
-// The Home scene: the start screen.
+// The Home scene: the start screen. Its parts are built in HomeRewards.cs (top bar, store, offers,
+// sign-in, gifts, reward panel) and HomeMain.cs (home page, game buttons and modes, grade, settings,
+// services, network tips); a part finds the other's objects with SceneKit.Named.
 using UnityEngine;
 using static SceneKit;
 
@@ -8,10 +10,17 @@ public static partial class Scenes
     {
         MainCamera();
         var canvas = Canvas();
+        HomeRewards(canvas);
+        HomeMain(canvas);
+        LinkHomeRewards();
         var audio = Obj("Audio");
         audio.AddComponent<AudioSource>();
         Add<SceneLoadController>(Obj("SceneLoadController"),
             ("ActiveObejectList", new[] { UI("HomePage", canvas, active: false) }),
             ("DontDestoryList", new[] { audio }));
     }
+
+    static partial void HomeRewards(Transform canvas);
+    static partial void HomeMain(Transform canvas);
+    static partial void LinkHomeRewards();
 }
