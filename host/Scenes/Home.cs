@@ -16,7 +16,7 @@ public static partial class Scenes
         var audio = Obj("Audio");
         audio.AddComponent<AudioSource>();
         Add<SceneLoadController>(Obj("SceneLoadController"),
-            ("ActiveObejectList", new[] { UI("HomePage", canvas, active: false) }),
+            ("ActiveObejectList", new[] { Named("HomePage") }),
             ("DontDestoryList", new[] { audio }));
     }
 
