@@ -150,6 +150,7 @@ public class HomeNoAdController : MonoBehaviour
         
         LogController.HomeNoAdPurchaseResult(product.Name, product.Price, "success", lt);
 
+        if (product.Name != "removead") return;
         WWGMADManager.Instance.HideBanner();
         WWGMADManager.Instance.RemoveAds();
     }

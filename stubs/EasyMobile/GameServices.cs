@@ -28,7 +28,6 @@ namespace EasyMobile
 
         static LocalPlayer player = new LocalPlayer();
         static bool signingIn;
-        static bool failNextLogin;
         static Dictionary<string, long> scores = new Dictionary<string, long>();
         static HashSet<string> unlocked = new HashSet<string>();
         static HashSet<string> revealed = new HashSet<string>();
@@ -43,7 +42,6 @@ namespace EasyMobile
             {
                 player = new LocalPlayer();
                 signingIn = false;
-                failNextLogin = false;
                 scores = new Dictionary<string, long>();
                 unlocked = new HashSet<string>();
                 revealed = new HashSet<string>();
@@ -52,16 +50,6 @@ namespace EasyMobile
                 UserLoginFailed = null;
             };
         }
-
-        // ---- test hooks (the game never calls these) ----
-        /// <summary>Test hook: the next sign-in fails (raises UserLoginFailed) instead of succeeding.</summary>
-        public static void SimulateNextLoginFailure() => failNextLogin = true;
-        /// <summary>Best score reported per leaderboard name.</summary>
-        public static IReadOnlyDictionary<string, long> ReportedScores => scores;
-        /// <summary>Names of the achievements unlocked so far.</summary>
-        public static IReadOnlyCollection<string> UnlockedAchievements => unlocked;
-        /// <summary>Names of the achievements revealed so far.</summary>
-        public static IReadOnlyCollection<string> RevealedAchievements => revealed;
 
         // ---- sign-in ----
         public static ILocalUser LocalUser => player;
@@ -77,13 +65,6 @@ namespace EasyMobile
             Later.Run(() =>
             {
                 signingIn = false;
-                if (failNextLogin)
-                {
-                    failNextLogin = false;
-                    Debug.Log("[gameservices] sign-in failed");
-                    UserLoginFailed?.Invoke();
-                    return;
-                }
                 player.authenticated = true;
                 Debug.Log("[gameservices] signed in as " + player.id);
                 UserLoginSucceeded?.Invoke();

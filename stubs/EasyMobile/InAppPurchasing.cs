@@ -32,7 +32,6 @@ namespace EasyMobile
 
         static bool succeedNext;
         static string nextReceipt;
-        static PurchaseFailureReason? nextFailure;
         static int transactions;
 
         public static event Action<IAPProduct> PurchaseCompleted;
@@ -49,7 +48,7 @@ namespace EasyMobile
         {
             Engine.OnReset += () =>
             {
-                succeedNext = false; nextReceipt = null; nextFailure = null; transactions = 0;
+                succeedNext = false; nextReceipt = null; transactions = 0;
                 PurchaseCompleted = null; PurchaseCompletedWithProduct = null;
                 PurchaseFailed = null; PurchaseFailedWithReason = null;
                 RestoreCompleted = null; RestoreFailed = null; RestoreFailedWithReason = null;
@@ -65,14 +64,6 @@ namespace EasyMobile
         {
             succeedNext = true;
             nextReceipt = receipt;
-            nextFailure = null;
-        }
-
-        /// <summary>Test hook: the next Purchase fails with this reason instead of PurchasingUnavailable.</summary>
-        public static void SimulateNextPurchaseFailure(PurchaseFailureReason reason)
-        {
-            succeedNext = false;
-            nextFailure = reason;
         }
 
         // ---- the library's API ----
@@ -98,8 +89,7 @@ namespace EasyMobile
                 });
                 return;
             }
-            PurchaseFailureReason reason = nextFailure ?? UnpaidReason;
-            nextFailure = null;
+            PurchaseFailureReason reason = UnpaidReason;
             Later.Run(() =>
             {
                 Debug.Log("[iap] purchase failed " + productName + " (" + reason + ")");

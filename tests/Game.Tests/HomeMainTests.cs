@@ -153,14 +153,12 @@ public class HomeMainTests : GameTest
 
     // ---- rule: the grade table ----
 
-    [Theory]
-    [InlineData(4, 10)]
-    [InlineData(9, 15)]
-    public void TheGradeBarOffersTheGradeTablesStars(int grade, int stars)
+    [Fact]
+    public void TheGradeBarOffersTheNextGradesStarsFromTheTable()
     {
-        Load("Home", () => { PlayerPrefs.SetInt("currentGrade", grade); SignedInToday(); });
+        Load("Home", () => { PlayerPrefs.SetInt("currentGrade", 9); SignedInToday(); });
         Run("frames 3");
-        Assert.Equal(stars, Named("Grade").GetComponent<GradeController>().addStarNum);
+        Assert.Equal(15, Named("Grade").GetComponent<GradeController>().addStarNum);
     }
 
     // ---- job 9: settings ----

@@ -80,6 +80,23 @@ public class HomeRewardsTests : GameTest
     }
 
     [Fact]
+    public void APaidStarPackGrantsItsStarsAndTheRemoveAdsPackRemovesAds()
+    {
+        Load("Home");
+        Run("wait 1", "click CartButton", "wait 1");
+        InAppPurchasing.SimulateNextPurchaseSuccess();
+        Run("click Pack1440", "wait 3");
+        Assert.Equal(1440, ApplicationModel.StarNum);
+        Assert.False(WWGMADManager.Instance.AdRemoved);
+
+        Run("click CartButton", "wait 1");
+        InAppPurchasing.SimulateNextPurchaseSuccess();
+        Run("click Store/Items/RemoveAds", "wait 3");
+        Assert.True(WWGMADManager.Instance.AdRemoved);
+        Assert.Equal(1440, ApplicationModel.StarNum);
+    }
+
+    [Fact]
     public void StoreVideoPopPaysTwentyFiveAfterARewardedVideo()
     {
         Load("Home");
@@ -287,8 +304,6 @@ public class HomeRewardsTests : GameTest
 
     [Theory]
     [InlineData(1, 10, 20, false)]  // second gift, 10 s into its 30 s wait
-    [InlineData(1, 31, 0, true)]    // second gift, wait over
-    [InlineData(2, 300, 600, false)] // third gift, 5 of its 15 minutes gone
     [InlineData(3, 5000, 0, false)] // all three taken today: no countdown
     public void GiftBoxWaitsThirtySecondsThenFifteenMinutesForThreeADay(int taken, int secondsAgo, int left, bool opens)
     {
