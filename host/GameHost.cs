@@ -103,6 +103,8 @@ public class GameHost
         var all = Engine.AllObjects().Where(g => g.activeInHierarchy).ToList();
         var byPath = all.Where(g => PathOf(g) == path || PathOf(g).EndsWith("/" + path)).ToList();
         if (byPath.Count == 1) return byPath[0];
+        var exact = byPath.Where(g => PathOf(g) == path).ToList();
+        if (exact.Count == 1) return exact[0];
         // Clones of one prefab side by side (same parent, same name) can't be told apart: the first one.
         if (byPath.Count > 1 && byPath.All(g => g.transform.parent == byPath[0].transform.parent)) return byPath[0];
         if (byPath.Count > 1) throw new HostError(path + " names " + byPath.Count + " objects: " + string.Join(", ", byPath.Take(5).Select(PathOf)));

@@ -27,11 +27,11 @@ public sealed class ADS
         if (NoFill)
         {
             Log("video pos " + pos + ": no ad available");
-            Later.After(NoFillTime, () => Answer(go, method, "fail"));
+            Engine.After(NoFillTime, () => Answer(go, method, "fail"));
             return;
         }
         Log("video pos " + pos + " playing");
-        Later.After(VideoTime, () =>
+        Engine.After(VideoTime, () =>
         {
             Log("video pos " + pos + " finished");
             Answer(go, method, "success");
@@ -61,7 +61,7 @@ public sealed class ADS
     public void exitGame(string go, string method, string arg)
     {
         Log("exit dialog: quit the game? -> yes");
-        Later.After(0f, () => Answer(go, method, arg));
+        Engine.After(0f, () => Answer(go, method, arg));
     }
 
     static void Answer(string go, string method, string value)
@@ -76,31 +76,4 @@ public sealed class ADS
         target.SendMessage(method, value);
     }
 
-    /// <summary>Runs the bridge's answers after a delay of engine time; a fresh engine drops them.</summary>
-    static class Later
-    {
-        sealed class Job { public float at; public long seq; public Action run; }
-        static readonly List<Job> jobs = new List<Job>();
-        static long nextSeq;
-
-        static Later()
-        {
-            Engine.OnFrameUpdate += Tick;
-            Engine.OnReset += () => jobs.Clear();
-        }
-
-        internal static void After(float seconds, Action run) =>
-            jobs.Add(new Job { at = Time.unscaledTime + seconds, seq = nextSeq++, run = run });
-
-        static void Tick()
-        {
-            var due = jobs.Where(j => j.at <= Time.unscaledTime + 1e-5f).OrderBy(j => j.at).ThenBy(j => j.seq).ToList();
-            foreach (var job in due)
-            {
-                if (!jobs.Remove(job)) continue;
-                try { job.run(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
-    }
 }

@@ -36,7 +36,7 @@ namespace AudienceNetwork
             if (disposed) { AudienceTimer.Log("banner load ignored, view disposed " + placementId); return; }
             int mine = ++request;
             AudienceTimer.Log("banner load " + placementId + " (" + size + ")");
-            AudienceTimer.After(AudienceTimer.LoadDelay, () =>
+            Engine.After(AudienceTimer.LoadDelay, () =>
             {
                 if (disposed || mine != request) return;
                 if (AudienceTimer.NoFill)
@@ -69,7 +69,7 @@ namespace AudienceNetwork
             {
                 impressionLogged = true;
                 int mine = request;
-                AudienceTimer.After(0.1f, () =>
+                Engine.After(0.1f, () =>
                 {
                     if (disposed || mine != request) return;
                     AudienceTimer.Log("banner impression " + placementId);

@@ -15,19 +15,6 @@ namespace AudienceNetwork
     {
         internal const float LoadDelay = 0.5f;
 
-        sealed class Job { public float at; public long seq; public Action run; }
-        static readonly List<Job> jobs = new List<Job>();
-        static long nextSeq;
-
-        static AudienceTimer()
-        {
-            Engine.OnFrameUpdate += Tick;
-            Engine.OnReset += () => jobs.Clear();
-        }
-
-        internal static void After(float seconds, Action run) =>
-            jobs.Add(new Job { at = Time.unscaledTime + seconds, seq = nextSeq++, run = run });
-
         /// <summary>env AD_NO_FILL=1: every load fails.</summary>
         internal static bool NoFill => Environment.GetEnvironmentVariable("AD_NO_FILL") == "1";
 
@@ -38,17 +25,6 @@ namespace AudienceNetwork
         internal const string NoFillError = "1001:No fill";
 
         internal static void Log(string line) => Debug.Log("[facebook] " + line);
-
-        static void Tick()
-        {
-            var due = jobs.Where(j => j.at <= Time.unscaledTime + 1e-5f).OrderBy(j => j.at).ThenBy(j => j.seq).ToList();
-            foreach (var job in due)
-            {
-                if (!jobs.Remove(job)) continue;
-                try { job.run(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
     }
 
     /// <summary>

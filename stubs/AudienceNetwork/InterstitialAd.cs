@@ -30,7 +30,7 @@ namespace AudienceNetwork
             if (disposed) { AudienceTimer.Log("interstitial load ignored, ad disposed " + placementId); return; }
             int mine = ++request;
             AudienceTimer.Log("interstitial load " + placementId);
-            AudienceTimer.After(AudienceTimer.LoadDelay, () =>
+            Engine.After(AudienceTimer.LoadDelay, () =>
             {
                 if (disposed || mine != request) return;
                 if (AudienceTimer.NoFill)
@@ -55,13 +55,13 @@ namespace AudienceNetwork
             }
             loaded = false;
             AudienceTimer.Log("interstitial show " + placementId);
-            AudienceTimer.After(0.1f, () =>
+            Engine.After(0.1f, () =>
             {
                 if (disposed) return;
                 AudienceTimer.Log("interstitial impression " + placementId);
                 link.Post(() => InterstitialAdWillLogImpression?.Invoke());
             });
-            AudienceTimer.After(1.0f, () =>
+            Engine.After(1.0f, () =>
             {
                 if (disposed) return;
                 AudienceTimer.Log("interstitial closed " + placementId);

@@ -40,7 +40,7 @@ namespace AudienceNetwork
             AudienceTimer.Log("native " + uniqueId + " registered for interaction " + placementId);
             if (!loaded || impressionLogged) return;
             impressionLogged = true;
-            AudienceTimer.After(0.1f, () =>
+            Engine.After(0.1f, () =>
             {
                 if (disposed) return;
                 AudienceTimer.Log("native " + uniqueId + " impression " + placementId);
@@ -53,7 +53,7 @@ namespace AudienceNetwork
             if (disposed) { AudienceTimer.Log("native load ignored, ad disposed " + placementId); return; }
             int mine = ++request;
             AudienceTimer.Log("native " + uniqueId + " load " + placementId);
-            AudienceTimer.After(AudienceTimer.LoadDelay, () =>
+            Engine.After(AudienceTimer.LoadDelay, () =>
             {
                 if (disposed || mine != request) return;
                 if (AudienceTimer.NoFill)
@@ -72,7 +72,7 @@ namespace AudienceNetwork
                 CallToAction = "Learn more";
                 AudienceTimer.Log("native " + uniqueId + " loaded " + placementId);
                 link.Post(() => NativeAdDidLoad?.Invoke());
-                AudienceTimer.After(0.1f, () =>
+                Engine.After(0.1f, () =>
                 {
                     if (disposed || mine != request) return;
                     AudienceTimer.Log("native " + uniqueId + " media downloaded " + placementId);

@@ -30,7 +30,7 @@ namespace AudienceNetwork
             if (disposed) { AudienceTimer.Log("rewarded load ignored, ad disposed " + placementId); return; }
             int mine = ++request;
             AudienceTimer.Log("rewarded load " + placementId);
-            AudienceTimer.After(AudienceTimer.LoadDelay, () =>
+            Engine.After(AudienceTimer.LoadDelay, () =>
             {
                 if (disposed || mine != request) return;
                 if (AudienceTimer.NoFill)
@@ -55,19 +55,19 @@ namespace AudienceNetwork
             }
             loaded = false;
             AudienceTimer.Log("rewarded show " + placementId);
-            AudienceTimer.After(0.1f, () =>
+            Engine.After(0.1f, () =>
             {
                 if (disposed) return;
                 AudienceTimer.Log("rewarded impression " + placementId);
                 link.Post(() => RewardedVideoAdWillLogImpression?.Invoke());
             });
-            if (!AudienceTimer.Skip) AudienceTimer.After(1.0f, () =>
+            if (!AudienceTimer.Skip) Engine.After(1.0f, () =>
             {
                 if (disposed) return;
                 AudienceTimer.Log("rewarded complete " + placementId);
                 link.Post(() => RewardedVideoAdComplete?.Invoke());
             });
-            AudienceTimer.After(1.2f, () =>
+            Engine.After(1.2f, () =>
             {
                 if (disposed) return;
                 AudienceTimer.Log("rewarded closed " + placementId);

@@ -62,7 +62,7 @@ namespace EasyMobile
             if (player.authenticated || signingIn) return;
             signingIn = true;
             Debug.Log("[gameservices] signing in");
-            Later.Run(() =>
+            Engine.After(0f, () =>
             {
                 signingIn = false;
                 player.authenticated = true;
@@ -88,7 +88,7 @@ namespace EasyMobile
                 if (!scores.TryGetValue(leaderboardName, out best) || score > best) scores[leaderboardName] = score;
                 Debug.Log("[gameservices] score " + score + " -> " + leaderboardName);
             }
-            if (callback != null) Later.Run(() => callback(ok));
+            if (callback != null) Engine.After(0f, () => callback(ok));
         }
 
         /// <summary>Answers the local player's best score on that leaderboard, or null if none was reported.</summary>
@@ -99,7 +99,7 @@ namespace EasyMobile
             long best;
             if (IsInitialized() && scores.TryGetValue(leaderboardName, out best))
                 result = new Score { leaderboardID = leaderboardName, value = best, date = DateTime.Now, userID = player.id };
-            Later.Run(() => callback(leaderboardName, result));
+            Engine.After(0f, () => callback(leaderboardName, result));
         }
 
         // ---- achievements ----
@@ -109,14 +109,14 @@ namespace EasyMobile
         {
             bool ok = IsInitialized();
             if (ok) revealed.Add(achievementName);
-            if (callback != null) Later.Run(() => callback(ok));
+            if (callback != null) Engine.After(0f, () => callback(ok));
         }
 
         public static void UnlockAchievement(string achievementName, Action<bool> callback = null)
         {
             bool ok = IsInitialized();
             if (ok && unlocked.Add(achievementName)) Debug.Log("[gameservices] achievement unlocked " + achievementName);
-            if (callback != null) Later.Run(() => callback(ok));
+            if (callback != null) Engine.After(0f, () => callback(ok));
         }
 
         /// <summary>Progress is in percent; 100 or more unlocks the achievement.</summary>
@@ -128,7 +128,7 @@ namespace EasyMobile
                 GameServices.progress[achievementName] = progress;
                 if (progress >= 100 && unlocked.Add(achievementName)) Debug.Log("[gameservices] achievement unlocked " + achievementName);
             }
-            if (callback != null) Later.Run(() => callback(ok));
+            if (callback != null) Engine.After(0f, () => callback(ok));
         }
     }
 }

@@ -81,7 +81,7 @@ namespace EasyMobile
                 var info = new Product(new ProductDefinition(product.Id, product.Id, ProductType.Consumable),
                     new ProductMetadata(product.Price, product.Name, product.Description, string.Empty, 0m),
                     receipt, "SIMULATED." + transactions);
-                Later.Run(() =>
+                Engine.After(0f, () =>
                 {
                     Debug.Log("[iap] purchase completed " + productName);
                     PurchaseCompleted?.Invoke(product);
@@ -90,7 +90,7 @@ namespace EasyMobile
                 return;
             }
             PurchaseFailureReason reason = UnpaidReason;
-            Later.Run(() =>
+            Engine.After(0f, () =>
             {
                 Debug.Log("[iap] purchase failed " + productName + " (" + reason + ")");
                 PurchaseFailed?.Invoke(product);
@@ -102,7 +102,7 @@ namespace EasyMobile
         public static void RestorePurchases()
         {
             Debug.Log("[iap] restore purchases");
-            Later.Run(() =>
+            Engine.After(0f, () =>
             {
                 Debug.Log("[iap] restore failed (" + UnpaidReason + ")");
                 RestoreFailed?.Invoke();

@@ -42,23 +42,15 @@ namespace Facebook.Unity
     public sealed class FB
     {
         static bool initialized;
-        static List<Action> queue = new List<Action>();
 
         FB() { }
 
         static FB()
         {
-            Engine.OnFrameUpdate += () =>
-            {
-                if (queue.Count == 0) return;
-                var now = queue;
-                queue = new List<Action>();
-                foreach (var action in now) action();
-            };
-            Engine.OnReset += () => { initialized = false; queue = new List<Action>(); };
+            Engine.OnReset += () => initialized = false;
         }
 
-        static void Later(Action action) => queue.Add(action);
+        static void Later(Action action) => Engine.After(0f, action);
 
         public static bool IsInitialized => initialized;
 

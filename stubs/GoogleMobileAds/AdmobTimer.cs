@@ -14,21 +14,13 @@ namespace GoogleMobileAds
     {
         internal const float LoadDelay = 0.5f;
 
-        sealed class Job { public float at; public long seq; public Action run; }
-        static readonly List<Job> jobs = new List<Job>();
-        static long nextSeq;
-
         /// <summary>Raised when a fresh engine starts (after pending work is dropped).</summary>
         internal static event Action Reset;
 
         static AdmobTimer()
         {
-            Engine.OnFrameUpdate += Tick;
-            Engine.OnReset += () => { jobs.Clear(); Reset?.Invoke(); };
+            Engine.OnReset += () => Reset?.Invoke();
         }
-
-        internal static void After(float seconds, Action run) =>
-            jobs.Add(new Job { at = Time.unscaledTime + seconds, seq = nextSeq++, run = run });
 
         /// <summary>env AD_NO_FILL=1: every load fails.</summary>
         internal static bool NoFill => Environment.GetEnvironmentVariable("AD_NO_FILL") == "1";
@@ -37,16 +29,5 @@ namespace GoogleMobileAds
         internal static bool Skip => Environment.GetEnvironmentVariable("AD_SKIP") == "1";
 
         internal static void Log(string line) => Debug.Log("[admob] " + line);
-
-        static void Tick()
-        {
-            var due = jobs.Where(j => j.at <= Time.unscaledTime + 1e-5f).OrderBy(j => j.at).ThenBy(j => j.seq).ToList();
-            foreach (var job in due)
-            {
-                if (!jobs.Remove(job)) continue;
-                try { job.run(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api.BannerView): a banner that loads after a short delay and shows/hides by printing.
 using System;
+using UnityEngine;
 using GoogleMobileAds;
 
 // Events that only a user's click would raise are offered but never raised here.
@@ -33,7 +34,7 @@ namespace GoogleMobileAds.Api
             if (destroyed) { AdmobTimer.Log("banner load ignored, view destroyed " + adUnitId); return; }
             int mine = ++this.request;
             AdmobTimer.Log("banner load " + adUnitId + " (" + adSize + ", " + position + ")");
-            AdmobTimer.After(AdmobTimer.LoadDelay, () =>
+            Engine.After(AdmobTimer.LoadDelay, () =>
             {
                 if (destroyed || mine != this.request) return;
                 if (AdmobTimer.NoFill)

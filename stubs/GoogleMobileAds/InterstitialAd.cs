@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api.InterstitialAd): loads after a short delay; a show opens, then closes.
 using System;
+using UnityEngine;
 using GoogleMobileAds;
 
 // Events that only a user's click would raise are offered but never raised here.
@@ -29,7 +30,7 @@ namespace GoogleMobileAds.Api
             if (destroyed) { AdmobTimer.Log("interstitial load ignored, ad destroyed " + adUnitId); return; }
             int mine = ++this.request;
             AdmobTimer.Log("interstitial load " + adUnitId);
-            AdmobTimer.After(AdmobTimer.LoadDelay, () =>
+            Engine.After(AdmobTimer.LoadDelay, () =>
             {
                 if (destroyed || mine != this.request) return;
                 if (AdmobTimer.NoFill)
@@ -57,13 +58,13 @@ namespace GoogleMobileAds.Api
             }
             loaded = false;
             AdmobTimer.Log("interstitial show " + adUnitId);
-            AdmobTimer.After(0.1f, () =>
+            Engine.After(0.1f, () =>
             {
                 if (destroyed) return;
                 AdmobTimer.Log("interstitial opened " + adUnitId);
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
             });
-            AdmobTimer.After(1.0f, () =>
+            Engine.After(1.0f, () =>
             {
                 if (destroyed) return;
                 AdmobTimer.Log("interstitial closed " + adUnitId);

@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api.RewardBasedVideoAd): one shared rewarded video; loads after a short delay; a show opens, starts, rewards, then closes.
 using System;
+using UnityEngine;
 using GoogleMobileAds;
 
 // Events that only a user's click would raise are offered but never raised here.
@@ -37,7 +38,7 @@ namespace GoogleMobileAds.Api
         {
             int mine = ++this.request;
             AdmobTimer.Log("rewarded load " + adUnitId);
-            AdmobTimer.After(AdmobTimer.LoadDelay, () =>
+            Engine.After(AdmobTimer.LoadDelay, () =>
             {
                 if (mine != this.request) return;
                 if (AdmobTimer.NoFill)
@@ -66,23 +67,23 @@ namespace GoogleMobileAds.Api
             loaded = false;
             string unit = adUnitId;
             AdmobTimer.Log("rewarded show " + unit);
-            AdmobTimer.After(0.1f, () =>
+            Engine.After(0.1f, () =>
             {
                 AdmobTimer.Log("rewarded opened " + unit);
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
             });
-            AdmobTimer.After(0.2f, () =>
+            Engine.After(0.2f, () =>
             {
                 AdmobTimer.Log("rewarded started " + unit);
                 OnAdStarted?.Invoke(this, EventArgs.Empty);
             });
-            if (!AdmobTimer.Skip) AdmobTimer.After(1.0f, () =>
+            if (!AdmobTimer.Skip) Engine.After(1.0f, () =>
             {
                 var reward = new Reward { Type = "reward", Amount = 1 };
                 AdmobTimer.Log("rewarded reward " + reward.Amount + " " + reward.Type + " " + unit);
                 OnAdRewarded?.Invoke(this, reward);
             });
-            AdmobTimer.After(1.2f, () =>
+            Engine.After(1.2f, () =>
             {
                 AdmobTimer.Log("rewarded closed " + unit);
                 OnAdClosed?.Invoke(this, EventArgs.Empty);

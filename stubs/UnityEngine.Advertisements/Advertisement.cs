@@ -60,13 +60,13 @@ namespace UnityEngine.Advertisements
             if (placementId == null || !placements.TryGetValue(placementId, out var state) || state != State.Ready)
             {
                 UnityAdsTimer.Log("show " + placementId + " failed: not ready");
-                UnityAdsTimer.After(0.1f, () => callback?.Invoke(ShowResult.Failed));
+                Engine.After(0.1f, () => callback?.Invoke(ShowResult.Failed));
                 return;
             }
             placements[placementId] = State.Showing;
             UnityAdsTimer.Log("show " + placementId);
-            UnityAdsTimer.After(0.1f, () => UnityAdsTimer.Log("video started " + placementId));
-            UnityAdsTimer.After(1.2f, () =>
+            Engine.After(0.1f, () => UnityAdsTimer.Log("video started " + placementId));
+            Engine.After(1.2f, () =>
             {
                 UnityAdsTimer.Log("video finished " + placementId);
                 callback?.Invoke(ShowResult.Finished);
@@ -77,7 +77,7 @@ namespace UnityEngine.Advertisements
         static void Fill(string placementId)
         {
             placements[placementId] = State.Filling;
-            UnityAdsTimer.After(UnityAdsTimer.LoadDelay, () =>
+            Engine.After(UnityAdsTimer.LoadDelay, () =>
             {
                 if (!placements.TryGetValue(placementId, out var s) || s != State.Filling) return;
                 if (UnityAdsTimer.NoFill)
@@ -100,35 +100,16 @@ namespace UnityEngine.Advertisements
     {
         internal const float LoadDelay = 0.5f;
 
-        sealed class Job { public float at; public long seq; public Action run; }
-        static readonly List<Job> jobs = new List<Job>();
-        static long nextSeq;
-
         internal static event Action Reset;
 
         static UnityAdsTimer()
         {
-            Engine.OnFrameUpdate += Tick;
-            Engine.OnReset += () => { jobs.Clear(); Reset?.Invoke(); };
+            Engine.OnReset += () => Reset?.Invoke();
         }
-
-        internal static void After(float seconds, Action run) =>
-            jobs.Add(new Job { at = Time.unscaledTime + seconds, seq = nextSeq++, run = run });
 
         /// <summary>env AD_NO_FILL=1: every load fails.</summary>
         internal static bool NoFill => Environment.GetEnvironmentVariable("AD_NO_FILL") == "1";
 
         internal static void Log(string line) => Debug.Log("[unityads] " + line);
-
-        static void Tick()
-        {
-            var due = jobs.Where(j => j.at <= Time.unscaledTime + 1e-5f).OrderBy(j => j.at).ThenBy(j => j.seq).ToList();
-            foreach (var job in due)
-            {
-                if (!jobs.Remove(job)) continue;
-                try { job.run(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
     }
 }

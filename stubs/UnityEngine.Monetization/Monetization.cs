@@ -102,7 +102,7 @@ namespace UnityEngine.Monetization
         {
             if (content.filling) return;
             content.filling = true;
-            MonetizationTimer.After(MonetizationTimer.LoadDelay, () =>
+            Engine.After(MonetizationTimer.LoadDelay, () =>
             {
                 content.filling = false;
                 if (!placements.TryGetValue(content.id, out var current) || current != content) return;
@@ -128,13 +128,13 @@ namespace UnityEngine.Monetization
             if (content.state != PlacementContentState.Ready || !placements.TryGetValue(content.id, out var current) || current != content)
             {
                 MonetizationTimer.Log("show " + content.id + " failed: not ready");
-                MonetizationTimer.After(0.1f, () => finishCallback?.Invoke(ShowResult.Failed));
+                Engine.After(0.1f, () => finishCallback?.Invoke(ShowResult.Failed));
                 return;
             }
             content.state = PlacementContentState.NotAvailable;
             MonetizationTimer.Log("show " + content.id);
-            MonetizationTimer.After(0.1f, () => MonetizationTimer.Log("video started " + content.id));
-            MonetizationTimer.After(1.2f, () =>
+            Engine.After(0.1f, () => MonetizationTimer.Log("video started " + content.id));
+            Engine.After(1.2f, () =>
             {
                 MonetizationTimer.Log("video finished " + content.id);
                 finishCallback?.Invoke(ShowResult.Finished);
@@ -153,35 +153,16 @@ namespace UnityEngine.Monetization
     {
         internal const float LoadDelay = 0.5f;
 
-        sealed class Job { public float at; public long seq; public Action run; }
-        static readonly List<Job> jobs = new List<Job>();
-        static long nextSeq;
-
         internal static event Action Reset;
 
         static MonetizationTimer()
         {
-            Engine.OnFrameUpdate += Tick;
-            Engine.OnReset += () => { jobs.Clear(); Reset?.Invoke(); };
+            Engine.OnReset += () => Reset?.Invoke();
         }
-
-        internal static void After(float seconds, Action run) =>
-            jobs.Add(new Job { at = Time.unscaledTime + seconds, seq = nextSeq++, run = run });
 
         /// <summary>env AD_NO_FILL=1: every load fails.</summary>
         internal static bool NoFill => Environment.GetEnvironmentVariable("AD_NO_FILL") == "1";
 
         internal static void Log(string line) => Debug.Log("[unity-monetization] " + line);
-
-        static void Tick()
-        {
-            var due = jobs.Where(j => j.at <= Time.unscaledTime + 1e-5f).OrderBy(j => j.at).ThenBy(j => j.seq).ToList();
-            foreach (var job in due)
-            {
-                if (!jobs.Remove(job)) continue;
-                try { job.run(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
     }
 }

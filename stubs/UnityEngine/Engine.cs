@@ -19,6 +19,7 @@ namespace UnityEngine
         static List<Coroutine> coroutines = new List<Coroutine>();
         static List<InvokeEntry> invokes = new List<InvokeEntry>();
         static List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
+        static List<(float at, Action run)> delayed = new List<(float, Action)>();
         static int loadDepth;
         internal static int currentScene = 1;
 
@@ -35,6 +36,7 @@ namespace UnityEngine
             objects = new List<GameObject>(); behaviours = new List<Behaviour>();
             coroutines = new List<Coroutine>(); invokes = new List<InvokeEntry>();
             pendingDestroy = new List<(Object, float)>();
+            delayed = new List<(float, Action)>();
             loadDepth = 0; currentScene = 1;
             Time.ResetClock();
             OnReset?.Invoke();
@@ -142,6 +144,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             OnFrameUpdate?.Invoke();
+            RunDelayed();
             foreach (var b in live) if (Runs(b)) Messages.Send(b, "LateUpdate", null);
             RunCoroutines(true);
             RunDestroys();
@@ -279,6 +282,20 @@ namespace UnityEngine
                 c.waitStart = cur is WaitForSecondsRealtime ? Time.unscaledTime : Time.time;
                 c.startFrame = Time.frameCount;
                 return;
+            }
+        }
+
+        // ---- work of outside code (ad SDKs, the native bridge, services) that answers later ----
+        /// <summary>Runs after this many seconds of unscaled time (an ad plays outside the game), in order; a reset drops it.</summary>
+        internal static void After(float seconds, Action run) => delayed.Add((Time.unscaledTime + seconds, run));
+        static void RunDelayed()
+        {
+            var due = delayed.Where(d => d.at <= Time.unscaledTime + 1e-5f).OrderBy(d => d.at).ToList();
+            foreach (var d in due)
+            {
+                delayed.Remove(d);
+                try { d.run(); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
 
