@@ -1,6 +1,6 @@
 // The Home scene's main page (HomePage): the game buttons of the endless and challenge pages with their best
 // scores, locks and "last played" badges, the mode-select panels of Laps, Cubes and Loops, the grade bar and
-// the unlock-mode popup, settings, achievements and the network tips popup. The store, offers, sign-in,
+// the unlock-mode popup, settings and achievements. The store, offers, sign-in,
 // gifts and the top bar are HomeRewards.cs's; this part finds them with Named.
 using System;
 using TMPro;

@@ -9,7 +9,7 @@ using UnityEngine.UI.Extensions;
 using Xunit;
 using static SceneKit;
 
-/// <summary>The Home page (HomeMain.cs): start screen, game buttons, grade, settings, services, exit, network tips.</summary>
+/// <summary>The Home page (HomeMain.cs): start screen, game buttons, grade, settings, services, exit.</summary>
 public class HomeMainTests : GameTest
 {
     static string Label(string path) => GameHost.Find(path).GetComponent<TextMeshProUGUI>().text;
