@@ -18,12 +18,7 @@ public class LearnPannelController : MonoBehaviour
 
     public void LearnNewUserLearnFingerStartOption(Vector3 pos)
     {
-        gameObject.SetActive(true);
-        learnFingerTween?.Kill();
-        learnFinger.transform.position = pos;
-        learnFinger.transform.localScale = Vector3.one;
-        learnFinger.SetActive(true);
-        learnFingerTween = learnFinger.transform.DOScale(0.8f, 0.5f).SetLoops(-1, LoopType.Yoyo);
+        learnFingerTween = ShowFinger(learnFinger, learnFingerTween, pos);
     }
 
     public void NewUserLearnEnd()
@@ -38,12 +33,18 @@ public class LearnPannelController : MonoBehaviour
         {
             return;
         }
+        learnFingerLittleTween = ShowFinger(learnFingerLittle, learnFingerLittleTween, pos);
+    }
+
+    /// <summary>Shows the overlay and a finger at pos, pulsing until it is hidden.</summary>
+    private Tween ShowFinger(GameObject finger, Tween pulse, Vector3 pos)
+    {
         gameObject.SetActive(true);
-        learnFingerLittleTween?.Kill();
-        learnFingerLittle.transform.position = pos;
-        learnFingerLittle.transform.localScale = Vector3.one;
-        learnFingerLittle.SetActive(true);
-        learnFingerLittleTween = learnFingerLittle.transform.DOScale(0.8f, 0.5f).SetLoops(-1, LoopType.Yoyo);
+        pulse?.Kill();
+        finger.transform.position = pos;
+        finger.transform.localScale = Vector3.one;
+        finger.SetActive(true);
+        return finger.transform.DOScale(0.8f, 0.5f).SetLoops(-1, LoopType.Yoyo);
     }
 
     public void KillLearnFingerTween()
