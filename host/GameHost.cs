@@ -143,9 +143,19 @@ public class GameHost
                 case Button b when !b.interactable: info.Add("(disabled)"); break;
             }
         }
+        // A piece of play (an object with a 2D collider) is one line: where to tap it, its colour and its text.
+        var piece = go.GetComponent<Collider2D>() != null;
+        if (piece)
+        {
+            var p = go.transform.position;
+            info.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:0.##}, {1:0.##})", p.x, p.y));
+            var sprite = go.GetComponentsInChildren<SpriteRenderer>().FirstOrDefault(s => s.color != Color.white);
+            if (sprite != null) info.Add(string.Format("#{0:x2}{1:x2}{2:x2}", (int)Math.Round(sprite.color.r * 255), (int)Math.Round(sprite.color.g * 255), (int)Math.Round(sprite.color.b * 255)));
+            info.AddRange(go.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => "\"" + t.text + "\""));
+        }
         sb.Append(new string(' ', depth * 2)).Append(go.name);
         if (info.Count > 0) sb.Append("  ").Append(string.Join(" ", info));
         sb.AppendLine();
-        foreach (Transform ch in go.transform) if (ch.gameObject.activeSelf) Show(ch.gameObject, depth + 1, sb);
+        if (!piece) foreach (Transform ch in go.transform) if (ch.gameObject.activeSelf) Show(ch.gameObject, depth + 1, sb);
     }
 }

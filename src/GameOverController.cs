@@ -215,6 +215,7 @@ public class GameOverController : GameParentScript
 		this.stageText2.gameObject.SetActive(true);
 		this.stageText2.text = "阶段 " + ApplicationModel.Stage;
 		ApplicationModel.GamePlayTime++;
+		this.AddGameOverStar();
 		this.CurrentScore.GetComponent<TextMeshProUGUI>().text = string.Empty + ApplicationModel.Score;
 		this.starNum.GetComponent<TextMeshProUGUI>().text = string.Empty + ApplicationModel.StarNum;
 		this.GameOverEnable();
@@ -222,6 +223,25 @@ public class GameOverController : GameParentScript
 		{
 			OnEnableSignOption(true);
 		});
+	}
+
+	/// <summary>
+	/// Credits the stars this round earned (ApplicationModel.addStar, doubled when the video was
+	/// watched) and flies them to the counter, which counts up to the new total.
+	/// </summary>
+	private void AddGameOverStar()
+	{
+		this.addStar = ApplicationModel.addStar;
+		if (this.addStar <= 0)
+		{
+			return;
+		}
+		ApplicationModel.StarNum += this.addStar;
+		LogController.GameOverObtainStarEvent(this.addStar, LogModel.Instance.gametype, LogModel.Instance.gamemode);
+		GameOverFlyStarCon flyStarCon = this.rewardStarPanel.GetComponent<GameOverFlyStarCon>();
+		flyStarCon.addStarNumInt = this.addStar;
+		flyStarCon.rewardStarType = GameOverFlyStarCon.RewardStarType.GAME_OVER;
+		this.rewardStarPanel.SetActive(true);
 	}
 
 	public void OnEnableSignOption(bool networktipInvoke)

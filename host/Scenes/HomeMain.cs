@@ -18,27 +18,9 @@ public static partial class Scenes
         var page = UI("HomePage", canvas, active: false);
         var home = page.AddComponent<HomePageController>();
 
-        // The grade bar: the grade label and its play-count bar; a grade reward flies stars to the top bar's star label.
-        var grade = UI("Grade", page.transform);
-        var logo = UI("GradeLogo", grade.transform);
-        var barBg = UI("GradeBarBg", logo.transform);
-        barBg.AddComponent<Image>();
-        var barCompare = UI("GradeBarCompare", logo.transform);
-        var bar = UI("GradeBar", barCompare.transform);
-        bar.AddComponent<Image>();
-        Add<GradeLogoController>(logo,
-            ("gradeText", Text("GradeText", logo.transform, "" + ApplicationModel.CurrentGrade).gameObject),
-            ("gradeBar", bar), ("gradeBarBg", barBg), ("gradeBarCompare", barCompare));
-        var gift = UI("GradeGift", grade.transform, active: false);
-        gift.AddComponent<Animator>();
-        Loc(Text("Label", gift.transform, "Grade up"));
-        var flyStar = Prefab(UI("RewardStar", null));
-        flyStar.AddComponent<Image>();
+        // The grade bar; a grade reward flies stars to the top bar's star label.
         var starLabel = Named("StarBar").transform.Find("StarNum").gameObject;
-        Add<GradeController>(grade,
-            ("gradePositionEnum", GradeController.GradePosition.HOME),
-            ("gradegift", gift), ("gradeLogo", logo), ("starGene", UI("StarGene", grade.transform)),
-            ("rewardStarPre", flyStar), ("aimStar", Named("StarIcon")), ("aimStarNumText", starLabel.GetComponent<TextMeshProUGUI>()));
+        Grade(page.transform, GradeController.GradePosition.HOME, Named("StarIcon"), starLabel);
 
         // The game pages in a horizontal scroll snap: endless games, the mode-select openers, challenge modes.
         var modes = UI("Modes", page.transform);
@@ -147,6 +129,30 @@ public static partial class Scenes
         Set(home, "signPanel", Named("DailyCheck"));
         Set(home, "UnLockMode", unlock);
         Set(home, "achievementBtn", achievements);
+    }
+
+    /// <summary>The grade bar (grade label, play-count bar, gift); a grade reward flies stars to aimStar and counts up aimLabel.</summary>
+    static GradeController Grade(Transform parent, GradeController.GradePosition position, GameObject aimStar, GameObject aimLabel)
+    {
+        var grade = UI("Grade", parent);
+        var logo = UI("GradeLogo", grade.transform);
+        var barBg = UI("GradeBarBg", logo.transform);
+        barBg.AddComponent<Image>();
+        var barCompare = UI("GradeBarCompare", logo.transform);
+        var bar = UI("GradeBar", barCompare.transform);
+        bar.AddComponent<Image>();
+        Add<GradeLogoController>(logo,
+            ("gradeText", Text("GradeText", logo.transform, "" + ApplicationModel.CurrentGrade).gameObject),
+            ("gradeBar", bar), ("gradeBarBg", barBg), ("gradeBarCompare", barCompare));
+        var gift = UI("GradeGift", grade.transform, active: false);
+        gift.AddComponent<Animator>();
+        Loc(Text("Label", gift.transform, "Grade up"));
+        var flyStar = Prefab(UI("RewardStar", null));
+        flyStar.AddComponent<Image>();
+        return Add<GradeController>(grade,
+            ("gradePositionEnum", position),
+            ("gradegift", gift), ("gradeLogo", logo), ("starGene", UI("StarGene", grade.transform)),
+            ("rewardStarPre", flyStar), ("aimStar", aimStar), ("aimStarNumText", aimLabel.GetComponent<TextMeshProUGUI>()));
     }
 
     /// <summary>A game's button tile on a page.</summary>

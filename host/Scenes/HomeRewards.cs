@@ -32,13 +32,7 @@ public static partial class Scenes
             ("rewardStarPrefab", Prefab(starCopy)));
         Add<GameOverFlyStarCon>(rewardPanel, ("flyStarModel", flyStarModel));
 
-        // "Video not ready" / "no network" notice.
-        var warning = UI("AdUnLoadWarning", canvas);
-        var warningBg = UI("WarningBg", warning.transform, active: false);
-        var adUnloadText = Text("AdUnloadText", warningBg.transform, "Video not ready, try again later");
-        var netText = Text("NetText", warningBg.transform, "No network connection");
-        Add<AdUnLoadWarningCon>(warning, ("warningBg", warningBg), ("adUnloadText", adUnloadText.gameObject),
-            ("netText", netText.gameObject), ("moveType", AdUnLoadWarningCon.MoveType.UP));
+        var warning = Warning(canvas);
 
         BuildStore(canvas, rewardPanel);
         BuildSPOffer(canvas, rewardPanel);
@@ -55,7 +49,19 @@ public static partial class Scenes
         BuildGift(canvas, rewardPanel);
     }
 
-    static void BuildStore(Transform canvas, GameObject rewardPanel)
+    /// <summary>The "video not ready" / "no network" notice.</summary>
+    static GameObject Warning(Transform canvas)
+    {
+        var warning = UI("AdUnLoadWarning", canvas);
+        var warningBg = UI("WarningBg", warning.transform, active: false);
+        var adUnloadText = Text("AdUnloadText", warningBg.transform, "Video not ready, try again later");
+        var netText = Text("NetText", warningBg.transform, "No network connection");
+        Add<AdUnLoadWarningCon>(warning, ("warningBg", warningBg), ("adUnloadText", adUnloadText.gameObject),
+            ("netText", netText.gameObject), ("moveType", AdUnLoadWarningCon.MoveType.UP));
+        return warning;
+    }
+
+    static StoreController BuildStore(Transform canvas, GameObject rewardPanel)
     {
         var go = UI("Store", canvas, active: false);
         var store = go.AddComponent<StoreController>();
@@ -85,6 +91,7 @@ public static partial class Scenes
         Set(store, "adsView", adsView);
         Set(store, "adPop", adPop);
         Set(store, "StoreVideoPop", videoPop);
+        Set(store, "warningBg", Named("AdUnLoadWarning"));
         Set(store, "openStorePage", StoreController.OpenStorePage.HOME);
         Set(store, "rewardStarPanel", rewardPanel);
 
@@ -94,6 +101,7 @@ public static partial class Scenes
         var pop = Add<StoreVideoPopController>(videoPop, ("Bg", bg), ("storeController", store));
         Button("ReceiveButton", bg.transform, pop.OnReciveStarBtnClick, "Watch");
         Button("CloseButton", bg.transform, pop.OnCloseBtnClick, "Close");
+        return store;
     }
 
     static void BuildSPOffer(Transform canvas, GameObject rewardPanel)
@@ -110,7 +118,7 @@ public static partial class Scenes
         Button("CloseButton", panel.transform, offer.OnCloseBtnClick, "Close");
     }
 
-    static void BuildDailyCheck(Transform canvas, GameObject rewardPanel, GameObject warning)
+    static DailyCheckController BuildDailyCheck(Transform canvas, GameObject rewardPanel, GameObject warning)
     {
         var go = UI("DailyCheck", canvas, active: false);
         var daily = go.AddComponent<DailyCheckController>();
@@ -150,6 +158,7 @@ public static partial class Scenes
         Set(daily, "closeBtn", close);
         Set(daily, "rewardStarPanel", rewardPanel);
         Set(daily, "adwarning", warning);
+        return daily;
     }
 
     static void BuildGift(Transform canvas, GameObject rewardPanel)

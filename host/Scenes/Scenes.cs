@@ -7,6 +7,7 @@ public static partial class Scenes
     static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
     {
         ["Home"] = Home,
+        ["Cubes"] = Cubes,
     };
 
     /// <summary>The scene names in the game's build order.</summary>

@@ -253,7 +253,8 @@ namespace DG.Tweening
                 {
                     if (it.at > ta && it.at <= tb && !backward && !TweenManager.muteSequenceCallbacks) TweenManager.Call(it.callback);
                 }
-                else if (tb >= it.at && it.tween.Goto(tb - it.at))
+                // At the sequence's end every nested tween ends too (at + length - at can round below length).
+                else if (tb >= it.at && it.tween.Goto(duration - tb < 1e-4f ? Math.Max(tb - it.at, it.tween.FullDuration) : tb - it.at))
                 {
                     if (Fail(it)) return true;
                     i--;
