@@ -19,7 +19,7 @@ public class CubesTests : GameTest
     static bool Shown(string name) => Named(name).activeInHierarchy;
 
     /// <summary>Starts a round from Home's mode select, as a player would; the tutorial is done unless asked for.</summary>
-    void StartCubes(bool endless, bool tutorial = false, int stars = 0)
+    void StartCubes(bool endless, bool tutorial = false, int stars = 0, bool propsLearned = true)
     {
         Load("Home", () =>
         {
@@ -27,8 +27,8 @@ public class CubesTests : GameTest
             PlayerPrefs.SetInt("currentGrade", 5);
             PlayerPrefs.SetInt("totalStarNum", stars);
             if (!tutorial) PlayerPrefs.SetInt("cubesLearnStep", 8);
-            PlayerPrefs.SetInt("learnMagnetProp", 1);
-            PlayerPrefs.SetInt("learnLightningProp", 1);
+            PlayerPrefs.SetInt("learnMagnetProp", propsLearned ? 1 : 0);
+            PlayerPrefs.SetInt("learnLightningProp", propsLearned ? 1 : 0);
         });
         Run("frames 3", "click CubesModes", endless ? "click CubesModeSelect/Items/Endless" : "click CubesModeSelect/Items/Challenge", "wait 3");
     }
@@ -220,6 +220,19 @@ public class CubesTests : GameTest
         Assert.Equal(0, ApplicationModel.Score);
     }
 
+    [Fact]
+    public void ABoardWithOneMergeableAreaTeachesTheMagnetOnceFree()
+    {
+        StartCubes(endless: true, stars: 0, propsLearned: false);
+        Paint(new[] { "RRR...", "......", "......", "......", "......", "......" });
+        Assert.True(Shown("FingerLittle"));
+        Run("click MagnetProp", "click PropUse/PayStars");
+        Assert.False(Shown("FingerLittle"));
+        Tap(5, 5);
+        Assert.Equal(1, PlayerPrefs.GetInt("learnMagnetProp"));
+        Assert.Equal(0, ApplicationModel.StarNum);
+    }
+
     [Theory]
     [InlineData(0, 20)]
     [InlineData(1, 40)]
@@ -334,6 +347,20 @@ public class CubesTests : GameTest
         Assert.Equal("Cubes", SceneManager.GetActiveScene().name);
         Assert.False(Play.gameover);
         Assert.Equal(36, ActiveCubes);
+    }
+
+    [Fact]
+    public void GameOverGiftPaysFifteenStarsAfterAVideoAndShareShowsTheScore()
+    {
+        StartCubes(endless: true);
+        ApplicationModel.Score = 250;
+        Paint();
+        Run("wait 3", "click Resurrection/Bg/CloseButton", "wait 4", "click DoubleStars/Item/CloseButton", "wait 3");
+        int stars = ApplicationModel.StarNum;
+        Run("click GameOver/GameOverGift/GiftButton", "wait 3");
+        Assert.Equal(stars + 15, ApplicationModel.StarNum);
+        Run("click GameOver/ShareButton", "frames 2");
+        Assert.Contains("250", Label("GameOver/SharePage/Desc"));
     }
 
     // ---- job 8: the store ----
