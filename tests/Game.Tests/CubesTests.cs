@@ -118,7 +118,7 @@ public class CubesTests : GameTest
     {
         StartCubes(endless: true);
         // An L of five reds: each cell's list holds the whole group.
-        Paint(new[] { "RRR...", "R.....", "R.....", "......", "......", "......" }.Select((s, r) => r == 0 ? s : s).ToArray());
+        Paint(new[] { "RRR...", "R.....", "R.....", "......", "......", "......" });
         var corner = Board[0, 0].conRowColList;
         foreach (var (r, c) in new[] { (0, 1), (0, 2), (1, 0), (2, 0) }) Assert.Contains(corner, rc => rc.row == r && rc.col == c);
         Assert.Equal(corner.Count, Board[0, 2].conRowColList.Count);
