@@ -142,6 +142,8 @@ public class GameHost
                 case Toggle t: info.Add(t.isOn ? "[on]" : "[off]"); break;
                 case Button b when !b.interactable: info.Add("(disabled)"); break;
             }
+            var sprite = (c as SpriteRenderer)?.sprite ?? (c as Image)?.sprite;
+            if (sprite != null && sprite.name.Length > 0) info.Add("<" + sprite.name + ">");
         }
         // A piece of play (an object with a 2D collider) is one line: where to tap it, its colour and its text.
         var piece = go.GetComponent<Collider2D>() != null;
@@ -152,6 +154,7 @@ public class GameHost
             var sprite = go.GetComponentsInChildren<SpriteRenderer>().FirstOrDefault(s => s.color != Color.white);
             if (sprite != null) info.Add(string.Format("#{0:x2}{1:x2}{2:x2}", (int)Math.Round(sprite.color.r * 255), (int)Math.Round(sprite.color.g * 255), (int)Math.Round(sprite.color.b * 255)));
             info.AddRange(go.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => "\"" + t.text + "\""));
+            info.AddRange(go.GetComponentsInChildren<SpriteRenderer>().Where(s => s.gameObject != go && s.sprite != null && s.sprite.name.Length > 0).Select(s => "<" + s.sprite.name + ">"));
         }
         sb.Append(new string(' ', depth * 2)).Append(go.name);
         if (info.Count > 0) sb.Append("  ").Append(string.Join(" ", info));

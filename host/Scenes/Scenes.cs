@@ -7,6 +7,8 @@ public static partial class Scenes
     static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
     {
         ["Home"] = Home,
+        ["Laps"] = Laps,
+        ["LapsTutorial"] = LapsTutorial,
         ["Cubes"] = Cubes,
     };
 
