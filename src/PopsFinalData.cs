@@ -4,4 +4,6 @@
 public class PopsFinalData
 {
     public static string PopsHighScoreKey = "popsHighScore";
+    public static string PopsFirstEnter = "PopsFirstEnter";
+    public static string PopsPropTutorFinished = "PopsPropTutorFinished";
 }
