@@ -143,19 +143,26 @@ public class GameHost
                 case Button b when !b.interactable: info.Add("(disabled)"); break;
             }
         }
-        // A piece of play (an object with a 2D collider) is one line: where to tap it, its colour and its text.
+        // A piece of play (an object with a 2D collider) is one line: where to tap it, its colour, its sprite and its
+        // text; the pieces it holds (rings in an anchor) follow beneath it. A world sprite says where it is.
         var piece = go.GetComponent<Collider2D>() != null;
-        if (piece)
+        var own = go.GetComponent<SpriteRenderer>();
+        if (piece || own != null)
         {
             var p = go.transform.position;
             info.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:0.##}, {1:0.##})", p.x, p.y));
-            var sprite = go.GetComponentsInChildren<SpriteRenderer>().FirstOrDefault(s => s.color != Color.white);
+        }
+        if (piece)
+        {
+            var sprite = go.GetComponentsInChildren<SpriteRenderer>().FirstOrDefault(s => s.color != Color.white && (s == own || s.GetComponent<Collider2D>() == null));
             if (sprite != null) info.Add(string.Format("#{0:x2}{1:x2}{2:x2}", (int)Math.Round(sprite.color.r * 255), (int)Math.Round(sprite.color.g * 255), (int)Math.Round(sprite.color.b * 255)));
+            if (own != null && own.sprite != null && own.sprite.name.Length > 0) info.Add(own.sprite.name);
             info.AddRange(go.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => "\"" + t.text + "\""));
         }
         sb.Append(new string(' ', depth * 2)).Append(go.name);
         if (info.Count > 0) sb.Append("  ").Append(string.Join(" ", info));
         sb.AppendLine();
-        if (!piece) foreach (Transform ch in go.transform) if (ch.gameObject.activeSelf) Show(ch.gameObject, depth + 1, sb);
+        foreach (Transform ch in go.transform)
+            if (ch.gameObject.activeSelf && (!piece || ch.GetComponent<Collider2D>() != null)) Show(ch.gameObject, depth + 1, sb);
     }
 }

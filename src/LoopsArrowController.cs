@@ -17,8 +17,8 @@ public class LoopsArrowController : MonoBehaviour
 
     private void OnEnable()
     {
-        // Arrows only animate while LapsPlayTime is 1 or less.
-        if (ApplicationModel.LapsPlayTime <= 1)
+        // Arrows only animate on the first Loops plays, when the tutorial runs.
+        if (ApplicationModel.RingsPlayTime <= 1)
         {
             initArrows();
         }

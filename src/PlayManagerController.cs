@@ -197,6 +197,11 @@ public class PlayManagerController : PlayController {
 			RingsController ringsController = Ring.GetComponent<RingsController>();
 			return ringsController.ChildRing == otherConptroller.ChildRing && ringsController.ringtype == otherConptroller.ringtype && ringsController.oriPoSition == otherConptroller.oriPoSition && AnchorIdx == other.AnchorIdx && AnchorChidIdx == other.AnchorChidIdx;
 		}
+
+		// Union compares by hash first: equal entries (one ring of one anchor) must hash alike.
+		public override int GetHashCode() {
+			return AnchorIdx * 10 + AnchorChidIdx;
+		}
     }
 
 	// 一次连消的类型描述
@@ -508,6 +513,7 @@ public class PlayManagerController : PlayController {
 		}
 
 		currentBornRing = bornRingInfoList[0];
+		currentBoringringIndex = 0;
 
 		if (ApplicationRingModel.CurrentModel == null || ApplicationRingModel.CurrentModel == RingsFinalData.ModelEndlessName) {
 			MultipleText.SetActive(false);
@@ -687,6 +693,7 @@ public class PlayManagerController : PlayController {
 	}
 
 	public void Prop_Click_0() {
+		sameColorClick = false;
 		propType = 0;
 		propUserUI.SetActive(false);
 	}
@@ -926,13 +933,12 @@ public class PlayManagerController : PlayController {
 			timeBgTween = null;
 		}
 
-		// The wait length comes from this shared RingsFinalData constant.
-		yield return new WaitForSeconds(RingsFinalData.SameColorDesPropChangeIntervalColorIntervalStep);
+		yield return new WaitForSeconds(RingsFinalData.TimeFreeZeDuration);
 		if (timeBgTween == null) {
 			float moveHeight = GameBgHeight + TimeBg.transform.position.y;
 			// The freeze ends with the tier speed for the current score, scaled to whatever height
 			// is left.
-			StartTimeBgTween(moveHeight, GetReurrectionTimeBgTweenFullTimeScale());
+			StartTimeBgTween(moveHeight, GetReurrectionTimeBgTweenFullTimeScale() * (moveHeight / GameBgHeight));
 		}
 		TimeFreeze = false;
 		frezzSnowParticle.GetComponent<ParticleSystem>().Pause();
@@ -1166,7 +1172,7 @@ public class PlayManagerController : PlayController {
 				// depends only on the tier. Half the bar left at a 10 s tier runs for 5 s.
 				TimeBgTweenTimeScale = timeScale * (moveHeight / GameBgHeight);
 			} else {
-				TimeBgTweenTimeScale = RingsFinalData.TimeModelBaceTimeSeconds * (moveHeight / GameBgHeight);
+				TimeBgTweenTimeScale = GetReurrectionTimeBgTweenFullTimeScale() * (moveHeight / GameBgHeight);
 			}
 
 			// 用时间冻结道具，会冻结计时
@@ -1231,6 +1237,7 @@ public class PlayManagerController : PlayController {
 		// check and the next batch of rings.
 		if (destoryRingList.Count == 0) {
 			con_removeTypes = 1;
+			MultipleText.GetComponent<RingMultipleController>().ChangeText(con_removeTypes);
 			CheckGameOverAndBornRing();
 			return removedRing;
 		}
@@ -1299,7 +1306,7 @@ public class PlayManagerController : PlayController {
 	// 文本提示内容
 	private void PopWindowComRemove(List<DestoryTypeInfo> destoryTypeList, int con_removeTypes) {
 		bool isSingleAnchorRemove = false;
-		if (destoryTypeList.Count == 1 && destoryTypeList[0].Type == 8) {
+		if (destoryTypeList.Count == 1 && destoryTypeList[0].Type == 9) {
 			isSingleAnchorRemove = true;
 		}
 
@@ -1526,8 +1533,8 @@ public class PlayManagerController : PlayController {
 		// 本次拖拽数据检测
 		// 是否游戏开始
 		step++;
-		// In timed mode, the bar starts on the first placement rather than when the scene loads.
-		if (step == 1 && ApplicationRingModel.CurrentModel == RingsFinalData.ModelTimeName) {
+		// In timed mode, the bar starts on the first placement after the tutorial's scripted steps.
+		if (step == 1 && ApplicationRingModel.CurrentModel == RingsFinalData.ModelTimeName && !(isLearn && learnStep < 4)) {
 			StartTimeBgTween(GameBgHeight, TimeBgTweenTimeScale);
 		}
 
@@ -2075,11 +2082,11 @@ public class PlayManagerController : PlayController {
 			}
 			if (NextChangeTimeScore == 150f) {
 				NextChangeTimeScore = 210f;
-				return baseTime / 2.5f;
+				return baseTime / 3f;
 			}
 			if (NextChangeTimeScore == 210f) {
 				NextChangeTimeScore = 260f;
-				return baseTime / 2.5f;
+				return baseTime / 3.5f;
 			}
 		}
 		return -1f;

@@ -8,6 +8,7 @@ public static partial class Scenes
     {
         ["Home"] = Home,
         ["Cubes"] = Cubes,
+        ["Loops"] = Loops,
     };
 
     /// <summary>The scene names in the game's build order.</summary>
