@@ -215,18 +215,22 @@ public class LoopsTests : GameTest
         Assert.True(Shown("Resurrection"));
     }
 
-    [Fact]
-    public void TheBarSpeedsUpAtAScoreTierAndKeepsThatSpeed()
+    [Theory]
+    [InlineData(27, 30f, 24f)]
+    [InlineData(147, 150f, 12f)]
+    public void TheBarSpeedsUpAtAScoreTierAndKeepsThatSpeed(int score, float tier, float fullBar)
     {
         StartLoops(endless: false);
-        typeof(PlayManagerController).GetField("currentScore", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Play, 27);
+        typeof(PlayManagerController).GetField("currentScore", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Play, score);
+        typeof(PlayManagerController).GetField("NextChangeTimeScore", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Play, tier);
         Put(3, Red, S); Put(5, Red, S); Put(0, Green, S); Put(6, Green, S);
         Batch((S, Red), (M, Green));
-        Drag(0, 4, 1);                               // 30 reached: a full bar now takes 24 s, not 36
-        var y = Bar; Run("wait 2.4");
+        var wait = string.Format(CultureInfo.InvariantCulture, "wait {0}", fullBar / 10); // a tenth of the screen at the tier's speed
+        Drag(0, 4, 1);                               // the tier reached: a full bar takes fullBar seconds, not 36
+        var y = Bar; Run(wait);
         Assert.InRange(y - Bar, 0.95f, 1.05f);
-        Drag(1, 3, 1);                               // a clear below the next tier keeps 24 s
-        y = Bar; Run("wait 2.4");
+        Drag(1, 3, 1);                               // a clear below the next tier keeps that speed
+        y = Bar; Run(wait);
         Assert.InRange(y - Bar, 0.95f, 1.05f);
     }
 
