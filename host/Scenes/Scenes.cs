@@ -10,6 +10,7 @@ public static partial class Scenes
         ["Laps"] = Laps,
         ["LapsTutorial"] = LapsTutorial,
         ["Cubes"] = Cubes,
+        ["Loops"] = Loops,
         ["ColorPops"] = ColorPops,
     };
 
