@@ -1533,8 +1533,8 @@ public class PlayManagerController : PlayController {
 		// 本次拖拽数据检测
 		// 是否游戏开始
 		step++;
-		// In timed mode, the bar starts on the first placement after the tutorial's scripted steps.
-		if (step == 1 && ApplicationRingModel.CurrentModel == RingsFinalData.ModelTimeName && !(isLearn && learnStep < 4)) {
+		// In timed mode, the bar starts on the first placement rather than when the scene loads.
+		if (step == 1 && ApplicationRingModel.CurrentModel == RingsFinalData.ModelTimeName) {
 			StartTimeBgTween(GameBgHeight, TimeBgTweenTimeScale);
 		}
 

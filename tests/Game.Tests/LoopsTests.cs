@@ -86,7 +86,7 @@ public class LoopsTests : GameTest
     // ---- job 1: a round starts ----
 
     [Fact]
-    public void FirstTimedPlayRunsTheFourStepTutorialWithTheBarStill()
+    public void FirstTimedPlayRunsTheFourStepTutorial()
     {
         StartLoops(endless: false, tutorial: true);
         Assert.True(Shown("TimeBar"));
@@ -101,9 +101,7 @@ public class LoopsTests : GameTest
         Assert.True(Shown("LearnText4"));
         Assert.Equal(3 * 1 + 3 * 2 + 3 * 1, ApplicationModel.Score); // the diagonal follows two moves without a clear
         Assert.All(Anchors, a => Assert.True(a.activeInHierarchy));
-        Assert.Equal(0f, Bar);
-        Drag(0, 0);
-        Assert.True(Bar < 0);
+        Assert.True(Bar < 0); // the bar runs from the first placement
     }
 
     [Fact]
