@@ -10,6 +10,7 @@ public static partial class Scenes
         ["Laps"] = Laps,
         ["LapsTutorial"] = LapsTutorial,
         ["Cubes"] = Cubes,
+        ["DualMatch"] = DualMatch,
     };
 
     /// <summary>The scene names in the game's build order.</summary>

@@ -68,15 +68,23 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class LineRenderer : Renderer
     {
-        readonly List<Vector3> points = new List<Vector3>();
+        // A new line has two points at the origin, as the engine's does.
+        readonly List<Vector3> points = new List<Vector3> { Vector3.zero, Vector3.zero };
         public int positionCount { get => points.Count; set { while (points.Count < value) points.Add(Vector3.zero); if (points.Count > value) points.RemoveRange(value, points.Count - value); } }
-        public void SetPosition(int i, Vector3 p) => points[i] = p;
+        /// <summary>An index past the line's points is reported and ignored, as the engine does.</summary>
+        public void SetPosition(int i, Vector3 p)
+        {
+            if (i < 0 || i >= points.Count) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
+            points[i] = p;
+        }
         public Vector3 GetPosition(int i) => points[i];
-        public void SetPositions(Vector3[] ps) { points.Clear(); points.AddRange(ps); }
+        /// <summary>Sets the first points; the count stays as positionCount set it, as in the engine.</summary>
+        public void SetPositions(Vector3[] ps) { for (int i = 0; i < ps.Length && i < points.Count; i++) points[i] = ps[i]; }
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public float startWidth { get; set; } = 1;
         public float endWidth { get; set; } = 1;
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public bool useWorldSpace { get; set; } = true;
     }
     public class TrailRenderer : Renderer
@@ -252,22 +260,24 @@ namespace UnityEngine
     // ---- particles: a system plays for its duration, then stops and sends OnParticleSystemStopped ----
     public enum ParticleSystemStopAction { None, Disable, Destroy, Callback }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
-    public struct MinMaxGradient
-    {
-        public Color color { get; set; }
-        public MinMaxGradient(Color c) { color = c; }
-        public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
-    }
-    public struct MinMaxCurve
-    {
-        public float constant { get; set; }
-        public float constantMin { get; set; }
-        public float constantMax { get; set; }
-        public MinMaxCurve(float c) { constant = constantMin = constantMax = c; }
-        public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
-    }
     public class ParticleSystem : Component
     {
+        public struct MinMaxGradient
+        {
+            public Color color { get; set; }
+            public MinMaxGradient(Color c) { color = c; }
+            /// <summary>Between two colours: the engine reports the second as its colour.</summary>
+            public MinMaxGradient(Color min, Color max) { color = max; }
+            public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
+        }
+        public struct MinMaxCurve
+        {
+            public float constant { get; set; }
+            public float constantMin { get; set; }
+            public float constantMax { get; set; }
+            public MinMaxCurve(float c) { constant = constantMin = constantMax = c; }
+            public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
+        }
         public class MainModule
         {
             internal MainModule() { }
