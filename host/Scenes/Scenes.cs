@@ -12,6 +12,7 @@ public static partial class Scenes
         ["Cubes"] = Cubes,
         ["Loops"] = Loops,
         ["ColorPops"] = ColorPops,
+        ["DualMatch"] = DualMatch,
     };
 
     /// <summary>The scene names in the game's build order.</summary>
