@@ -246,6 +246,10 @@ public class GameOverController : GameParentScript
 
 	public void OnEnableSignOption(bool networktipInvoke)
 	{
+		if (!UnlockAchievementController.Instance.IsAcUnlock())
+		{
+			UnlockAchievementController.Instance.UnLockAchievement(networktipInvoke);
+		}
 		StartCoroutine(this.tryToUnlockBtn());
 		clickable = true;
 		// The sign panel appears only when a day has passed since the last check and a rewarded ad

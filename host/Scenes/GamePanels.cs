@@ -209,6 +209,7 @@ public static partial class Scenes
     {
         p.GameOver = UI("GameOver", p.Canvas, active: false);
         var over = p.GameOver.AddComponent<GameOverController>();
+        Obj("UnlockAchievement", p.Canvas).AddComponent<UnlockAchievementController>();
         Loc(Text("Title", p.GameOver.transform, "Game over"));
         var starBtn = Button("StarButton", p.GameOver.transform, over.OnStarBtnClick);
         var starIcon = UI("StarIcon", starBtn.transform);
