@@ -41,10 +41,6 @@ public class DokuGameOverController : GameOverController
             Instance = this;
         }
     }
-    void Start()
-    {
-        passModelCelebrationPanel.SetActive(false);
-    }
     public void OnNextLevelBtn()
     {
         DebugUtils.DebugLog("OnNextLevelBtn");
@@ -68,6 +64,7 @@ public class DokuGameOverController : GameOverController
         // Counts shows since the video-next button last appeared; at 4 or more the video option is
         // offered again.
         giftLeveleCnt++;
+        passModelCelebrationPanel.SetActive(false);
         // From level id 50 onward the native ad areas give way to the celebration panel.
         if (ColorDokuApplicationModel.Currlevel.levelId >= 50)
         {
@@ -98,14 +95,14 @@ public class DokuGameOverController : GameOverController
                     LogModel.Instance.gamemode,
                     LogModel.Instance.adPosition.gameOverGift, "main_reward"))
                 {
-                    // This position is overwritten at once by changeMenuItem(false), which sets
-                    // -730.
                     nextLevelBtn.transform.parent.localPosition = new Vector3(0, -580, 0);
-                    changeMenuItem(false);
+                    changeMenuItem(true);
+                    nextlevelShowInter = false;
+                    giftLeveleCnt = 0;
                 }
                 else
                 {
-                    changeMenuItem(true);
+                    changeMenuItem(false);
                     giftLeveleCnt = 0;
                     nextlevelShowInter = true;
                 }
