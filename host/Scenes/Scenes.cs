@@ -10,6 +10,7 @@ public static partial class Scenes
         ["Laps"] = Laps,
         ["LapsTutorial"] = LapsTutorial,
         ["Cubes"] = Cubes,
+        ["ColorDoku"] = ColorDoku,
     };
 
     /// <summary>The scene names in the game's build order.</summary>
