@@ -6,7 +6,6 @@
 // A tile carries a collider: `show` prints each as one line with its place, its colour and its sign.
 using System.Linq;
 using ModelPool;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;

@@ -32,12 +32,19 @@ public class ColorDokuTests : GameTest
         Run("frames 3", "click EndlessPage/ColorDoku", "wait 1");
     }
 
+    /// <summary>Opens ColorDoku from Home and starts a level from its button.</summary>
+    void StartLevel(string button, params (string key, int value)[] prefs)
+    {
+        StartDoku(prefs);
+        Run("click " + button, "wait 1");
+    }
+
     void Tap(TilePostion t) => Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", t.transform.position.x, t.transform.position.y));
 
     /// <summary>Swaps each misplaced tile with the one on its place until the level is done, and waits for the panel.</summary>
     void Solve()
     {
-        while (Tiles.FirstOrDefault(t => !t.settled()) is TilePostion t)
+        for (int swaps = 0; swaps < 4 && Tiles.FirstOrDefault(t => !t.settled()) is TilePostion t; swaps++)
         {
             Tap(t);
             Tap(Play.actualTileGrids[t.correctX, t.correctY]);
@@ -78,8 +85,7 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void PickingALevelLaysOutItsTilesShuffledWithTheFixedOneLocked()
     {
-        StartDoku();
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1");
         Assert.Equal("simple 1 - 1", Label("GamePanel/Title/Level"));
         var tiles = Tiles;
         var data = ColorDokuApplicationModel.groups[0].levels[0].tiles;
@@ -99,19 +105,21 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void SwappingEveryTileToItsPlaceSolvesTheLevelAndShowsTheGroupsProgress()
     {
-        StartDoku();
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1");
         var tile = Tiles.First(t => !t.settled());
         var onItsPlace = Play.actualTileGrids[tile.correctX, tile.correctY];
+        var (x, y, position) = (tile.actualX, tile.actualY, tile.transform.position);
         Tap(tile);
         Assert.Equal("selected", Sign(tile));
         Tap(onItsPlace);
         Run("wait 1");
         Assert.True(tile.settled());
         Assert.Equal("fixed", Sign(tile));
+        Assert.Same(tile, Play.actualTileGrids[tile.correctX, tile.correctY]);
+        Assert.Same(onItsPlace, Play.actualTileGrids[x, y]);
+        Assert.Equal(position, onItsPlace.transform.position);
         Tap(tile);
         Assert.Equal("fixed", Sign(tile));
-        Assert.Equal(new Vector2(tile.transform.position.x, tile.transform.position.y), (Vector2)Play.actualTileGrids[tile.correctX, tile.correctY].transform.position);
         if (Tiles.Any(t => !t.settled())) Assert.False(Shown("GameOver"));
         Solve();
         Assert.True(Shown("GameOver"));
@@ -125,8 +133,7 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void LockedTilesStayAndASecondTapLetsATileGo()
     {
-        StartDoku();
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1");
         var loose = Tiles.First(t => !t.settled());
         Tap(loose);
         Tap(loose);
@@ -171,8 +178,7 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void NextAfterAGroupsLastLevelCelebratesAndStartsTheNextGroup()
     {
-        StartDoku(("simple 1", 49));
-        Run("click simple 1 level 50", "wait 1");
+        StartLevel("simple 1 level 50", ("simple 1", 49));
         Solve();
         Assert.True(Shown("GameOver/Celebration"));
         Assert.Equal("50/50", Label("GameOver/Progress/Levels"));
@@ -190,8 +196,7 @@ public class ColorDokuTests : GameTest
     /// </summary>
     void SolveInTurn(int n)
     {
-        StartDoku();
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1");
         for (int level = 1; level <= n; level++)
         {
             if (level == 4) Run("wait 60");
@@ -243,8 +248,7 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void ShareSendsAScreenshotAndTheLevelsButtonShowsTheNewlyOpenLevel()
     {
-        StartDoku();
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1");
         Solve();
         Run("click GameOver/ShareButton", "frames 2");
         Assert.Contains("[share]", Log.ToString());
@@ -258,8 +262,7 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void TheGameOversHomeButtonGoesHome()
     {
-        StartDoku();
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1");
         Solve();
         Run("click GameOver/HomeButton", "wait 2");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
@@ -271,8 +274,7 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void AFullGiftBoxPaysFifteenStarsAfterAVideoAndEmpties()
     {
-        StartDoku(("dokuGiftStarsNum", 44), ("totalStarNum", 10));
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1", ("dokuGiftStarsNum", 44), ("totalStarNum", 10));
         Solve();
         Assert.Equal(1f, GameHost.Find("GameOver/Menu/GiftBox/Fill").GetComponent<Image>().fillAmount);
         Run("click GameOver/Menu/GiftBox", "wait 4");
@@ -286,8 +288,7 @@ public class ColorDokuTests : GameTest
     {
         WithNoAd(() =>
         {
-            StartDoku(("dokuGiftStarsNum", 44));
-            Run("click simple 1 level 1", "wait 1");
+            StartLevel("simple 1 level 1", ("dokuGiftStarsNum", 44));
             Solve();
             Run("click GameOver/Menu/GiftBox", "frames 2");
             Assert.True(Shown("GiftBox/AdUnLoadWarning/WarningBg"));
@@ -302,8 +303,7 @@ public class ColorDokuTests : GameTest
     [Fact]
     public void PauseStopsTheBoardAndLeadsBackToTheLevelSelect()
     {
-        StartDoku();
-        Run("click simple 1 level 1", "wait 1");
+        StartLevel("simple 1 level 1");
         Run("click GamePanel/Title/PauseButton", "wait 1");
         Assert.True(Shown("PauseGame"));
         var loose = Tiles.First(t => !t.settled());
