@@ -13,6 +13,7 @@ public static partial class Scenes
         ["Loops"] = Loops,
         ["ColorPops"] = ColorPops,
         ["DualMatch"] = DualMatch,
+        ["ColorDoku"] = ColorDoku,
     };
 
     /// <summary>The scene names in the game's build order.</summary>
