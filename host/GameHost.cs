@@ -77,7 +77,7 @@ public class GameHost
                 Need(a, 1);
                 var type = typeof(SceneLoadController).Assembly.GetTypes().FirstOrDefault(t => t.Name == a[0] && typeof(Component).IsAssignableFrom(t))
                     ?? throw new HostError("no component type " + a[0]);
-                new GameObject(a[0]).AddComponent(type);
+                Scenes.Spawn(type);
                 Frames(1);
                 break;
             case "quit": Application.Quit(); Quit = true; break;

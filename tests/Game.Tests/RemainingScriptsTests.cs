@@ -24,4 +24,52 @@ public class RemainingScriptsTests : GameTest
         }
         Assert.Contains("[gameservices] achievement unlocked achievement_laps_talent", Log.ToString());
     }
+
+    [Fact]
+    public void TheStartMenusPlayAndReturnButtonsSwitchItsPanels()
+    {
+        Load("Home");
+        Run("spawn StartGame");
+        Assert.True(Named("PlayPage").activeSelf);
+        Run("click PlayButton");
+        Assert.False(Named("PlayPage").activeSelf);
+        Assert.Equal(5, Named("SelectModelPage").transform.childCount);
+        Run("click ReturnButton");
+        Assert.True(Named("PlayPage").activeSelf);
+        Assert.False(Named("SelectModelPage").activeSelf);
+    }
+
+    [Fact]
+    public void TheFollowerEasesTowardsThePointer()
+    {
+        Load("Home");
+        Run("spawn FollowMouse", "move 1 2", "wait 2");
+        var p = Named("FollowMouse").transform.position;
+        Assert.Equal(1f, p.x, 1);
+        Assert.Equal(2f, p.y, 1);
+    }
+
+    [Fact]
+    public void TheCapsuleCastShowsItsVolumeWhileItsKeyIsHeld()
+    {
+        Load("Home");
+        Run("spawn DebugShowCapsuleCast", "hold P", "frames 2");
+        Assert.True(Named("Cube").GetComponent<Renderer>().enabled);
+        Run("release P", "frames 1");
+        Assert.False(Named("Cube").GetComponent<Renderer>().enabled);
+    }
+
+    [Fact]
+    public void HsvConversionsRoundTripTheColours()
+    {
+        foreach (var c in new[] { Color.red, Color.green, Color.blue, new Color(0.2f, 0.6f, 0.4f) })
+        {
+            var hsv = UnityEngine.UI.Extensions.ColorPicker.HSVUtil.ConvertRgbToHsv(c);
+            var back = UnityEngine.UI.Extensions.ColorPicker.HSVUtil.ConvertHsvToRgb(hsv.H, hsv.S, hsv.V, 1);
+            Assert.Equal(c.r, back.r, 1);
+            Assert.Equal(c.g, back.g, 1);
+            Assert.Equal(c.b, back.b, 1);
+        }
+        Assert.Equal(120, UnityEngine.UI.Extensions.ColorPicker.HSVUtil.ConvertRgbToHsv(Color.green).H, 0);
+    }
 }
