@@ -51,11 +51,7 @@ public static partial class Scenes
         var price = Text("Price", bomb.transform);
         var p = BuildGamePanels(canvas, play, ApplicationModel.GameType.POPS, GameInAniController.GameType.Pops, new List<GameObject> { bomb });
         p.StarInfo.GetComponent<Button>().onClick.AddListener(play.OnclickStarBtn);
-        var propUse = UI("PropUse", canvas, active: false);
-        Loc(Text("Title", propUse.transform, "Load a 2048?"));
-        Button("PayStars", propUse.transform, play.Prop_Click_1, "Pay stars");
-        Button("WatchVideo", propUse.transform, play.Prop_Click_2, "Watch a video");
-        Button("Close", propUse.transform, play.Prop_Click_0, "Close");
+        var propUse = PropDialog(canvas, play.Prop_Click_1, play.Prop_Click_2, play.Prop_Click_0, "Load a 2048?");
 
         // The HP toggles below the stage bar, and the combo text over the grid.
         var hp = At(UI("HP", canvas), 0, 700);
@@ -66,15 +62,7 @@ public static partial class Scenes
 
         // The top bar's pause button and the pause panel.
         At(Button("PauseButton", p.Title, play.OnPauseClick, "Pause").gameObject, 250, 0);
-        var pause = UI("PauseGame", canvas, active: false);
-        var panel = UI("Panel", pause.transform);
-        var pauseCon = Add<PauseController>(pause, ("playmanager", play));
-        var music = Button("MusicButton", panel.transform, pauseCon.MusicButtonClick, "Music");
-        Set(pauseCon, "MusicIcon", UI("MusicOn", music.transform));
-        Set(pauseCon, "MusicCloseIcon", UI("MusicOff", music.transform, active: false));
-        Button("HomeButton", panel.transform, pauseCon.BackHomeButtonClick, "Home");
-        Button("RestartButton", panel.transform, pauseCon.ReStartGameBtnClick, "Restart");
-        Button("ResumeButton", panel.transform, pauseCon.CloseButtonClick, "Resume");
+        var pause = PausePanel(canvas, play);
         Button("GoOnButton", p.GameOver.transform, play.onCliclGoon, "Play again");
 
         Add<CubeShareController>(p.SharePage, ("desp", p.SharePage.transform.Find("Desc").gameObject));

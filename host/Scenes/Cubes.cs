@@ -45,11 +45,7 @@ public static partial class Scenes
         Text("Price", lightning.transform).gameObject.AddComponent<LightningPropController>();
         Set(lightning.transform.Find("Price").GetComponent<LightningPropController>(), "GameStarNum", starNum);
 
-        var propUse = UI("PropUse", canvas, active: false);
-        Loc(Text("Title", propUse.transform, "Use the prop?"));
-        Button("PayStars", propUse.transform, play.propUser_1, "Pay stars");
-        Button("WatchVideo", propUse.transform, play.propUser_2, "Watch a video");
-        Button("Close", propUse.transform, play.propUser_close, "Close");
+        var propUse = PropDialog(canvas, play.propUser_1, play.propUser_2, play.propUser_close);
         var learnlineUI = UI("PropHint", canvas, active: false);
         Loc(Text("Message", learnlineUI.transform, "Tap a cube to use the prop"));
         Button("OK", learnlineUI.transform, () => learnlineUI.SetActive(false), "OK");

@@ -65,11 +65,7 @@ public static partial class Scenes
         var deletePrice = Text("Price", delete.transform, "15");
         var addSteps = At(Button("AddStepsProp", canvas, play.OnClickAdd2StepsBtn, "+2 steps").gameObject, 200, -720);
         var addStepsPrice = Text("Price", addSteps.transform, "15");
-        var propUse = UI("PropUse", canvas, active: false);
-        Loc(Text("Title", propUse.transform, "Use the prop?"));
-        Button("PayStars", propUse.transform, play.Prop_Click_1, "Pay stars");
-        Button("WatchVideo", propUse.transform, play.Prop_Click_2, "Watch a video");
-        Button("Close", propUse.transform, play.Prop_Click_0, "Close");
+        var propUse = PropDialog(canvas, play.Prop_Click_1, play.Prop_Click_2, play.Prop_Click_0);
 
         var p = BuildGamePanels(canvas, play, ApplicationModel.GameType.DUALMATCH, GameInAniController.GameType.DualMatch, new List<GameObject>());
         // Stars won in play (store, free video) fly to the manager's own star counter.
@@ -109,17 +105,7 @@ public static partial class Scenes
         var landed = Obj("AddScoreEff");
         landed.AddComponent<ParticleSystem>();
 
-        // The pause panel: music, resume, replay, home.
-        var pause = UI("PauseGame", canvas, active: false);
-        var panel = UI("Panel", pause.transform);
-        var pauseCon = pause.AddComponent<PauseController>();
-        var music = Button("MusicButton", panel.transform, pauseCon.MusicButtonClick, "Music");
-        Set(pauseCon, "MusicIcon", UI("MusicOn", music.transform));
-        Set(pauseCon, "MusicCloseIcon", UI("MusicOff", music.transform, active: false));
-        Set(pauseCon, "playmanager", play);
-        Button("ResumeButton", panel.transform, pauseCon.CloseButtonClick, "Resume");
-        Button("ReplayButton", panel.transform, pauseCon.ReStartGameBtnClick, "Replay");
-        Button("HomeButton", panel.transform, pauseCon.BackHomeButtonClick, "Home");
+        var pause = PausePanel(canvas, play);
 
         Set(play, "ballsContainer", board.transform);
         Set(play, "normalSprites", DualColours.Select((c, i) => new Sprite { name = (i + 1) + "_d_" + c }).ToArray());

@@ -185,6 +185,33 @@ public static partial class Scenes
         Button("RandomButton", passPop.transform, passPopCon.OnRandomBtnClick, "Continue");
     }
 
+    /// <summary>A prop's dialog: pay with stars, watch a video, or close.</summary>
+    static GameObject PropDialog(Transform canvas, UnityEngine.Events.UnityAction payStars, UnityEngine.Events.UnityAction watchVideo,
+        UnityEngine.Events.UnityAction close, string title = "Use the prop?")
+    {
+        var propUse = UI("PropUse", canvas, active: false);
+        Loc(Text("Title", propUse.transform, title));
+        Button("PayStars", propUse.transform, payStars, "Pay stars");
+        Button("WatchVideo", propUse.transform, watchVideo, "Watch a video");
+        Button("Close", propUse.transform, close, "Close");
+        return propUse;
+    }
+
+    /// <summary>The pause panel of the games that use the shared PauseController: music, resume, restart, home.</summary>
+    static GameObject PausePanel(Transform canvas, PlayController play)
+    {
+        var pause = UI("PauseGame", canvas, active: false);
+        var panel = UI("Panel", pause.transform);
+        var pauseCon = Add<PauseController>(pause, ("playmanager", play));
+        var music = Button("MusicButton", panel.transform, pauseCon.MusicButtonClick, "Music");
+        Set(pauseCon, "MusicIcon", UI("MusicOn", music.transform));
+        Set(pauseCon, "MusicCloseIcon", UI("MusicOff", music.transform, active: false));
+        Button("ResumeButton", panel.transform, pauseCon.CloseButtonClick, "Resume");
+        Button("RestartButton", panel.transform, pauseCon.ReStartGameBtnClick, "Restart");
+        Button("HomeButton", panel.transform, pauseCon.BackHomeButtonClick, "Home");
+        return pause;
+    }
+
     /// <summary>The revive offer: a video continues the round; the countdown, the close button or a skipped video end it.</summary>
     static void BuildRevive(GamePanels p, PlayController play)
     {

@@ -72,11 +72,7 @@ public static partial class Scenes
         var starNum = p.StarInfo.transform.Find("StarNum").GetComponent<TextMeshProUGUI>();
         p.StarInfo.GetComponent<Button>().onClick.AddListener(play.OnStarInfoClick);
         Add<BombPropController>(Text("Price", bomb.transform).gameObject, ("GameStarNum", starNum));
-        var propUse = UI("PropUse", canvas, active: false);
-        Loc(Text("Title", propUse.transform, "Use the prop?"));
-        Button("PayStars", propUse.transform, play.Prop_Click_1, "Pay stars");
-        Button("WatchVideo", propUse.transform, play.Prop_Click_2, "Watch a video");
-        Button("Close", propUse.transform, play.Prop_Click_0, "Close");
+        var propUse = PropDialog(canvas, play.Prop_Click_1, play.Prop_Click_2, play.Prop_Click_0);
 
         // Above the board: the combo bar with its multiplier (right) and the lap counter (left); below it, the next ball.
         var combo = At(UI("ComboProgress", canvas), 300, 650);

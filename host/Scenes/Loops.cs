@@ -84,11 +84,7 @@ public static partial class Scenes
         Add<RollBackPropController>(Text("Price", rollBack.transform).gameObject, ("GameStarNum", starNum));
         Add<TimeFreezePropController>(Text("Price", timeFreeze.transform).gameObject, ("GameStarNum", starNum));
 
-        var propUse = UI("PropUse", canvas, active: false);
-        Loc(Text("Title", propUse.transform, "Use the prop?"));
-        Button("PayStars", propUse.transform, play.Prop_Click_1, "Pay stars");
-        Button("WatchVideo", propUse.transform, play.Prop_Click_2, "Watch a video");
-        Button("Close", propUse.transform, play.Prop_Click_0, "Close");
+        var propUse = PropDialog(canvas, play.Prop_Click_1, play.Prop_Click_2, play.Prop_Click_0);
 
         // The top bar's own parts: the high score for the mode and the pause button; the multiplier below it.
         Text("HighScore", p.Title).gameObject.AddComponent<HighScoreController>();
@@ -97,16 +93,7 @@ public static partial class Scenes
         multiple.AddComponent<RingMultipleController>();
         var combo = At(UI("Combo", canvas, active: false), 0, 650);
         combo.AddComponent<Text>().raycastTarget = false;
-        var pause = UI("PauseGame", canvas, active: false);
-        var panel = UI("Panel", pause.transform);
-        var pauseCon = pause.AddComponent<PauseController>();
-        var music = Button("MusicButton", panel.transform, pauseCon.MusicButtonClick, "Music");
-        Set(pauseCon, "MusicIcon", UI("MusicOn", music.transform));
-        Set(pauseCon, "MusicCloseIcon", UI("MusicOff", music.transform, active: false));
-        Set(pauseCon, "playmanager", play);
-        Button("ResumeButton", panel.transform, pauseCon.CloseButtonClick, "Resume");
-        Button("RestartButton", panel.transform, pauseCon.ReStartGameBtnClick, "Restart");
-        Button("HomeButton", panel.transform, pauseCon.BackHomeButtonClick, "Home");
+        var pause = PausePanel(canvas, play);
 
         // The tutorial: an arrow over each anchor, a caption per step, and the finger that points at a prop.
         var arrows = UI("Arrows", canvas, active: false);
