@@ -53,15 +53,7 @@ public static partial class Scenes
         // The top bar's own parts: the high score for the mode and the pause button.
         Text("HighScore", p.Title).gameObject.AddComponent<CubesHighScoreController>();
         At(Button("PauseButton", p.Title, play.OnPauseGameBtnClick, "Pause").gameObject, 250, 0);
-        var pause = UI("PauseGame", canvas, active: false);
-        var panel = UI("Panel", pause.transform);
-        var pauseCon = pause.AddComponent<CubesPauseGame>();
-        var music = Button("MusicButton", panel.transform, pauseCon.MusicButtonClick, "Music");
-        Set(pauseCon, "MusicBgIcon", UI("MusicOn", music.transform));
-        Set(pauseCon, "MusicBgCloseIcon", UI("MusicOff", music.transform, active: false));
-        Set(pauseCon, "PlayerManager", play.gameObject);
-        Button("HomeButton", panel.transform, pauseCon.BackHomeButtonClick, "Home");
-        Button("ResumeButton", panel.transform, pauseCon.CloseButtonClick, "Resume");
+        var pause = GamePausePanel<CubesPauseGame>(canvas, play.gameObject, c => c.MusicButtonClick, c => c.BackHomeButtonClick, c => c.CloseButtonClick);
 
         // The tutorial: the strip above the board with its demo cubes and captions, and the finger overlay.
         var line = At(UI("LearnLine", canvas, active: false), 0, -760);

@@ -197,6 +197,21 @@ public static partial class Scenes
         return propUse;
     }
 
+    /// <summary>The pause panel of a game with its own pause class (music icons, player manager): music, home, resume.</summary>
+    static GameObject GamePausePanel<T>(Transform canvas, GameObject play, System.Func<T, UnityEngine.Events.UnityAction> music,
+        System.Func<T, UnityEngine.Events.UnityAction> home, System.Func<T, UnityEngine.Events.UnityAction> resume) where T : Component
+    {
+        var pause = UI("PauseGame", canvas, active: false);
+        var panel = UI("Panel", pause.transform);
+        var pauseCon = Add<T>(pause, ("PlayerManager", play));
+        var musicButton = Button("MusicButton", panel.transform, music(pauseCon), "Music");
+        Set(pauseCon, "MusicBgIcon", UI("MusicOn", musicButton.transform));
+        Set(pauseCon, "MusicBgCloseIcon", UI("MusicOff", musicButton.transform, active: false));
+        Button("HomeButton", panel.transform, home(pauseCon), "Home");
+        Button("ResumeButton", panel.transform, resume(pauseCon), "Resume");
+        return pause;
+    }
+
     /// <summary>The pause panel of the games that use the shared PauseController: music, resume, restart, home.</summary>
     static GameObject PausePanel(Transform canvas, PlayController play)
     {

@@ -95,15 +95,7 @@ public static partial class Scenes
         // The top bar's own parts: the high score for the mode and the pause button; the pause panel.
         Text("HighScore", p.Title).gameObject.AddComponent<LapsHighScoreController>();
         At(Button("PauseButton", p.Title, play.PauseGameOnClick, "Pause").gameObject, 250, 0);
-        var pause = UI("PauseGame", canvas, active: false);
-        var panel = UI("Panel", pause.transform);
-        var pauseCon = pause.AddComponent<LapsPauseGame>();
-        var music = Button("MusicButton", panel.transform, pauseCon.MusicButtonClick, "Music");
-        Set(pauseCon, "MusicBgIcon", UI("MusicOn", music.transform));
-        Set(pauseCon, "MusicBgCloseIcon", UI("MusicOff", music.transform, active: false));
-        Set(pauseCon, "PlayerManager", play.gameObject);
-        Button("HomeButton", panel.transform, pauseCon.BackHomeButtonClick, "Home");
-        Button("ResumeButton", panel.transform, pauseCon.CloseButtonClick, "Resume");
+        var pause = GamePausePanel<LapsPauseGame>(canvas, play.gameObject, c => c.MusicButtonClick, c => c.BackHomeButtonClick, c => c.CloseButtonClick);
 
         var learn = UI("LearnPanel", canvas);
         Add<LearnPannelController>(learn, ("learnFinger", UI("Finger", learn.transform, active: false)),
