@@ -89,7 +89,7 @@ public static partial class Scenes
         Button("ResumeButton", panel.transform, pauseCon.CloseButtonClick, "Resume");
 
         var over = BuildDokuGameOver(canvas, rewardPanel, flyStarModel);
-        var store = BuildStore(canvas, rewardPanel);
+        var store = BuildStore(canvas, rewardPanel, wakeInGame: true);
         Set(over, "store", store.gameObject);
         var daily = BuildDailyCheck(canvas, rewardPanel, warning);
         Set(daily, "gameOverController", over);

@@ -81,7 +81,7 @@ public static partial class Scenes
         BuildRevive(p, play);
         BuildGameOver(p, play, flyStarModel);
 
-        var store = BuildStore(canvas, p.RewardPanel);
+        var store = BuildStore(canvas, p.RewardPanel, wakeInGame: true);
         p.Store = store.gameObject;
         Set(store, "playManager", play.gameObject);
         Set(store, "openStorePage", StoreController.OpenStorePage.GAMEPLAY);

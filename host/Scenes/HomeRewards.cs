@@ -3,6 +3,7 @@
 // "video not ready" warning. HomeMain finds these roots by name.
 using ModelPool;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static SceneKit;
 
@@ -61,9 +62,23 @@ public static partial class Scenes
         return warning;
     }
 
-    static StoreController BuildStore(Transform canvas, GameObject rewardPanel)
+    /// <summary>
+    /// The store. In a game scene (<paramref name="wakeInGame"/>) it is held active when the scene loads, so it wakes and
+    /// StoreController.self is this scene's store when the stage bonus pays, and it hides once the scene has loaded;
+    /// at Home, HomePageController wakes it.
+    /// </summary>
+    static StoreController BuildStore(Transform canvas, GameObject rewardPanel, bool wakeInGame = false)
     {
-        var go = UI("Store", canvas, active: false);
+        var go = UI("Store", canvas, active: wakeInGame);
+        if (wakeInGame)
+        {
+            void Hide(Scene s, LoadSceneMode m)
+            {
+                SceneManager.sceneLoaded -= Hide;
+                go.SetActive(false);
+            }
+            SceneManager.sceneLoaded += Hide;
+        }
         var store = go.AddComponent<StoreController>();
         var starInfo = UI("StarInfo", go.transform);
         starInfo.AddComponent<StarInfoStoreComtroller>();

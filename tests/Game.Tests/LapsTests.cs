@@ -278,6 +278,20 @@ public class LapsTests : GameTest
         Assert.False(ApplicationLapsModel.RunningLapPause);
     }
 
+    [Fact]
+    public void TheStageBonusPaysOnceThroughThisScenesStoreWithoutOpeningIt()
+    {
+        StartLaps();
+        Play.stageController.ChangeCurrentStep(100);
+        Run("wait 2", "click PostLevel/FreeButton", "wait 3");
+        Assert.Equal(10, ApplicationModel.StarNum);
+        Assert.False(Named("PostLevel").activeSelf);
+        Play.stageController.ChangeCurrentStep(100);
+        Run("wait 2", "click PostLevel/VideoButton", "wait 5");
+        Assert.Equal(40, ApplicationModel.StarNum);
+        Assert.False(Named("PostLevel").activeSelf);
+    }
+
     // ---- job 8: the lesson ----
 
     [Fact]
