@@ -154,6 +154,8 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         protected Vector2 Center => (Vector2)transform.TransformPoint(offset);
         public virtual bool OverlapPoint(Vector2 p) => false;
+        /// <summary>A collider scaled to zero on an axis holds no point, as in the engine.</summary>
+        protected bool Empty { get { var s = transform.lossyScale; return s.x == 0 || s.y == 0; } }
         public virtual Bounds bounds => new Bounds(Center, Vector3.zero);
     }
     public class BoxCollider2D : Collider2D
@@ -162,7 +164,7 @@ namespace UnityEngine
         public override bool OverlapPoint(Vector2 p)
         {
             var l = transform.InverseTransformPoint(p);
-            return Math.Abs(l.x - offset.x) <= size.x / 2 && Math.Abs(l.y - offset.y) <= size.y / 2;
+            return !Empty && Math.Abs(l.x - offset.x) <= size.x / 2 && Math.Abs(l.y - offset.y) <= size.y / 2;
         }
         public override Bounds bounds => new Bounds(Center, Vector3.Scale(size, Abs(transform.lossyScale)));
         internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
@@ -171,7 +173,7 @@ namespace UnityEngine
     {
         public float radius { get; set; } = 0.5f;
         float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
-        public override bool OverlapPoint(Vector2 p) => (p - Center).magnitude <= WorldRadius;
+        public override bool OverlapPoint(Vector2 p) => !Empty && (p - Center).magnitude <= WorldRadius;
         public override Bounds bounds => new Bounds(Center, new Vector3(2 * WorldRadius, 2 * WorldRadius, 0));
     }
     public class PolygonCollider2D : Collider2D
@@ -180,6 +182,7 @@ namespace UnityEngine
         public override bool OverlapPoint(Vector2 p)
         {
             var l = (Vector2)transform.InverseTransformPoint(p) - offset; bool inside = false;
+            if (Empty) return false;
             for (int i = 0, j = points.Length - 1; i < points.Length; j = i++)
                 if ((points[i].y > l.y) != (points[j].y > l.y) && l.x < (points[j].x - points[i].x) * (l.y - points[i].y) / (points[j].y - points[i].y) + points[i].x) inside = !inside;
             return inside;

@@ -206,7 +206,7 @@ public class CubesTests : GameTest
     }
 
     [Fact]
-    public void LightningByVideoRemovesTheTappedCubeFree()
+    public void LightningByVideoRemovesTheTappedCubeFreeAndTheNextTapMergesTheTappedGroup()
     {
         StartCubes(endless: true, stars: 100);
         Paint(new[] { "......", "......", "......", "......", "......", "RRR..." });
@@ -218,6 +218,10 @@ public class CubesTests : GameTest
         Tap(3, 3);
         Assert.NotSame(removed, Board[3, 3].cube);
         Assert.Equal(0, ApplicationModel.Score);
+        int group = Board[5, 1].conRowColList.Count;
+        Tap(5, 1);
+        Assert.Equal(group - 1, ApplicationModel.Score);
+        Assert.Equal(group, Board[5, 1].num);
     }
 
     [Fact]
