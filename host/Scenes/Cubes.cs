@@ -12,6 +12,8 @@ public static partial class Scenes
 {
     static void Cubes()
     {
+        // Loaded by name rather than from Home's mode select (which sets the mode first), the round is the endless one.
+        ApplicationCubesModel.CurrentModel ??= CubeFinalData.ModelEndlessName;
         MainCamera();
         var canvas = GameCanvas();
         var board = Obj("Board");

@@ -62,7 +62,7 @@ public static partial class Scenes
         starNum.gameObject.AddComponent<StarNumberController>();
 
         p.Warning = Warning(canvas);
-        var freeStars = At(Button("FreeVideoStar", p.Title.transform, null, "+25").gameObject, 430, 0);
+        var freeStars = At(Button("FreeVideoStar", p.Title.transform, null, "+" + GameFinalData.PlayGameFreeVideoStar).gameObject, 430, 0);
 
         // The reward-star panel: stars fly to the top bar in play, to the game-over counter after the round.
         p.RewardPanel = UI("RewardStarPanel", canvas, active: false);

@@ -19,6 +19,8 @@ public static partial class Scenes
 
     static void Laps()
     {
+        // Loaded by name rather than from Home's mode select (which sets the mode first), the round is the endless one.
+        ApplicationLapsModel.CurrentModel ??= LapsFinalData.ModelEndlessName;
         MainCamera();
         var canvas = GameCanvas();
         var play = Obj("LapsPlayManager").AddComponent<LapsPlayManager>();
@@ -147,6 +149,8 @@ public static partial class Scenes
     /// <summary>The lesson before a first endless play: how a ball is launched, then how balls merge; "Start" loads Laps.</summary>
     static void LapsTutorial()
     {
+        // Loaded by name rather than from Home's mode select (which sets the mode first), the round is the endless one.
+        ApplicationLapsModel.CurrentModel ??= LapsFinalData.ModelEndlessName;
         MainCamera();
         var canvas = GameCanvas();
         var lesson = UI("LapsLearn", canvas);

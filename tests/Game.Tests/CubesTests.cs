@@ -65,10 +65,13 @@ public class CubesTests : GameTest
 
     // ---- job 1: a round starts ----
 
-    [Fact]
-    public void FirstEndlessPlayRunsTheTutorialAndSavesItsStep()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void FirstEndlessPlayRunsTheTutorialAndSavesItsStep(bool loadedByName)
     {
-        StartCubes(endless: true, tutorial: true);
+        if (loadedByName) { Load("Cubes", () => PlayerPrefs.SetString("lastdailycheck", JsonConvert.SerializeObject(DateTime.Now))); Run("wait 3"); }
+        else StartCubes(endless: true, tutorial: true);
         Assert.True(Shown("LearnLine"));
         Assert.Equal(2, PlayerPrefs.GetInt("cubesLearnStep"));
         Tap(0, 1); // the first guided group: seven red cubes

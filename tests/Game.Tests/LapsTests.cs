@@ -220,10 +220,13 @@ public class LapsTests : GameTest
 
     // ---- job 6: game over ----
 
-    [Fact]
-    public void AFullBoardEndsTheRoundWithTheHighScoreAndTheStars()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AFullBoardEndsTheRoundWithTheHighScoreAndTheStars(bool loadedByName)
     {
-        StartLaps();
+        if (loadedByName) { Load("Laps", () => PlayerPrefs.SetString("lastdailycheck", JsonConvert.SerializeObject(DateTime.Now))); Run("wait 3"); }
+        else StartLaps();
         Paint(new[] { 8, 0, 32, 64, 16, 32, 64, 2, 4, 1, 2, 4, 1, 2, 4, 1, 2, 4, 1 }, running: 16);
         ApplicationModel.Score = 150;
         LaunchAt(0);
