@@ -221,7 +221,17 @@ public class GameOverController : GameParentScript
 		this.GameOverEnable();
 		this.BgDoMoveIn().OnComplete(delegate
 		{
-			OnEnableSignOption(true);
+			// With the network closed, the tips open once a day; their close carries on the flow.
+			if (CheckInternetOption.GetInstance().NetWorkISClose() && ApplicationModel.DailyNetworkTipsPops.time < 1)
+			{
+				ApplicationModel.ResetDailyNetworkTipsPop();
+				networkTips.GetComponent<NetworkTipsController>().gameOverController = this;
+				networkTips.SetActive(true);
+			}
+			else
+			{
+				OnEnableSignOption(true);
+			}
 		});
 	}
 

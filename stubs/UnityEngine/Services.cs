@@ -225,7 +225,9 @@ namespace UnityEngine
         public static string temporaryCachePath => Path.GetTempPath();
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         /// <summary>The sandbox has no network to the outside; the host may set another state.</summary>
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>Env NET_OFF=1 starts with the network off.</summary>
+        public static NetworkReachability internetReachability { get; set; } =
+            Environment.GetEnvironmentVariable("NET_OFF") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool isQuitting { get; private set; }
         /// <summary>Raised by Quit, so the host can stop.</summary>
         public static event Action quitting;
@@ -276,7 +278,8 @@ namespace UnityEngine
         public void Call(string method, params object[] args) => Debug.Log("[android] " + className + "." + method + "(" + string.Join(", ", args ?? Array.Empty<object>()) + ")");
         public T Call<T>(string method, params object[] args) { Call(method, args); return Default<T>(); }
         public void CallStatic(string method, params object[] args) => Call(method, args);
-        public T CallStatic<T>(string method, params object[] args) { Call(method, args); return Default<T>(); }
+        /// <summary>The game's permissions are granted, as on a device where it was installed.</summary>
+        public T CallStatic<T>(string method, params object[] args) { Call(method, args); return method == "selfPermissionGrand" ? (T)(object)true : Default<T>(); }
         public T Get<T>(string field) => Default<T>();
         public T GetStatic<T>(string field) => Default<T>();
         public void Set<T>(string field, T value) { }

@@ -332,6 +332,34 @@ public class CubesTests : GameTest
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
     }
 
+    [Fact]
+    public void WithTheNetworkOffTheFirstGameOverOfTheDayOpensTheNetworkTipsWhoseCloseGoesOn()
+    {
+        StartCubes(endless: true);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            for (int round = 0; round < 2; round++)
+            {
+                Paint();
+                Run("wait 3", "click Resurrection/Bg/CloseButton", "wait 4", "click DoubleStars/Item/CloseButton", "wait 4");
+                Assert.Equal(round == 0, Shown("NetworkTips"));
+                if (round == 0)
+                {
+                    Assert.Equal("notReachable", typeof(NetworkTipsController).GetField("netstate", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .GetValue(Named("NetworkTips").GetComponent<NetworkTipsController>()));
+                    Assert.DoesNotContain("[gameservices] signing in", Log.ToString());
+                    Run("click NetworkTips/Bg/CloseButton", "wait 3");
+                    Assert.False(Shown("NetworkTips"));
+                    Assert.Contains("[gameservices] signing in", Log.ToString());
+                    Run("click GameOver/ReplayButton", "wait 4");
+                }
+            }
+            Assert.Equal(1, ApplicationModel.DailyNetworkTipsPops.time);
+        }
+        finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+    }
+
     [Theory]
     [InlineData(0, 0)]
     [InlineData(100, 1)]
