@@ -25,7 +25,7 @@ public class StartGame : MonoBehaviour
     int totallevelsBtnPage;
     List<GameObject> modelGOList = new List<GameObject>();
     List<GameObject> levelGOList = new List<GameObject>();
-    List<Level> curmodelLevels;
+    List<Level> curmodelLevels = new List<Level>();
     /// <summary>
     /// Order matters: the panel is set before the level buttons exist, and the buttons are built
     /// once here and reused for every page.
@@ -49,10 +49,16 @@ public class StartGame : MonoBehaviour
     }
     void resetBtnsCntPerPage()
     {
-
+        totallevelsBtnPage = (curmodelLevels.Count + LevelBtnsCountPerPage - 1) / LevelBtnsCountPerPage;
     }
     List<Level> getLevelsByType(GameModel _model)
     {
+        // A mode holds the levels of the ColorDoku groups whose category is named after it.
+        curmodelLevels.Clear();
+        foreach (Group group in ColorDokuApplicationModel.groups)
+        {
+            if (group.category.StartsWith(_model.ToString().ToLower())) curmodelLevels.AddRange(group.levels);
+        }
         // Nulls sort before real levels; two nulls compare equal, and the rest are ordered by
         // levelId ascending.
         curmodelLevels.Sort((x, y) => x == null || y == null ? (x == null ? (y == null ? 0 : -1) : 1) : x.levelId.CompareTo(y.levelId));
@@ -90,6 +96,7 @@ public class StartGame : MonoBehaviour
         _curModelGo.GetComponent<Button>().onClick.AddListener(() =>
         {
             curModel = _curModel;
+            openLevelsPageByType(_curModel);
         });
         Text txt_curModelLavel = _curModelGo.GetComponentInChildren<Text>();
     }
@@ -97,6 +104,8 @@ public class StartGame : MonoBehaviour
     {
         Debug.Log(string.Format("_curBtnModel is {0}", _curBtnModel));
         setPanelByType(PanelType.LevelsPanel);
+        getLevelsByType(_curBtnModel);
+        resetBtnsCntPerPage();
         // Only the first page is filled here; the paging index curPageIndex is not reset, so
         // arrows continue from any earlier page.
         for (int i = 0; i < LevelBtnsCountPerPage; i++)
@@ -124,8 +133,18 @@ public class StartGame : MonoBehaviour
             loadSceneByLevel_Model(_curLevel + 1, _curBtnModel);
         });
     }
+    /// <summary>Starts the level in the ColorDoku scene: it is set before the scene loads and started once it has.</summary>
     void loadSceneByLevel_Model(int level, GameModel _curModel)
     {
+        Level curLevel = curmodelLevels[level - 1];
+        ColorDokuApplicationModel.SetCurrentLevelAndGroup(curLevel, ColorDokuApplicationModel.groups.Find(g => g.levels.Contains(curLevel)));
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += startLevelOnLoad;
+        LoadSceneUtils.GetInstance().LoadAync("ColorDoku");
+    }
+    static void startLevelOnLoad(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= startLevelOnLoad;
+        ColorDokuGameManager.Instance.StartLevel();
     }
     public void OnClickPlayBtn()
     {

@@ -26,7 +26,7 @@ public class RemainingScriptsTests : GameTest
     }
 
     [Fact]
-    public void TheStartMenusPlayAndReturnButtonsSwitchItsPanels()
+    public void TheStartMenuLeadsThroughAModesLevelPagesToThatLevelInColorDoku()
     {
         Load("Home");
         Run("spawn StartGame");
@@ -34,9 +34,24 @@ public class RemainingScriptsTests : GameTest
         Run("click PlayButton");
         Assert.False(Named("PlayPage").activeSelf);
         Assert.Equal(5, Named("SelectModelPage").transform.childCount);
+        string FirstLabel() => Named("SelectLevelPage").transform.GetChild(0).GetComponentInChildren<UnityEngine.UI.Text>().text;
+        Run("click SelectModelPage/Mode(Clone)"); // simple: six groups of 50 levels, 20 a page
+        Assert.Equal("1", FirstLabel());
+        for (int page = 1; page < 16; page++) Run("click RightArrow");
+        Assert.Equal("281", FirstLabel());
+        Run("click LeftArrow");
+        Assert.Equal("261", FirstLabel());
         Run("click ReturnButton");
-        Assert.True(Named("PlayPage").activeSelf);
-        Assert.False(Named("SelectModelPage").activeSelf);
+        Assert.True(Named("SelectModelPage").activeSelf);
+        Assert.False(Named("SelectLevelPage").activeSelf);
+        Run("click SelectModelPage/Mode(Clone)");
+        // Levels are ordered by their number in the group: the seventh button is a simple group's level 2.
+        Named("SelectLevelPage").transform.GetChild(6).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Run("wait 1");
+        Assert.Equal("ColorDoku", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(Named("GamePanel").activeSelf);
+        Assert.Equal(2, ColorDokuApplicationModel.Currlevel.levelId);
+        Assert.StartsWith("simple", ColorDokuApplicationModel.CurrGroup.category);
     }
 
     [Fact]
