@@ -1534,7 +1534,8 @@ public class PlayManagerController : PlayController {
 		// 是否游戏开始
 		step++;
 		// In timed mode, the bar starts on the first placement rather than when the scene loads.
-		if (step == 1 && ApplicationRingModel.CurrentModel == RingsFinalData.ModelTimeName) {
+		// After the tutorial, whose first placement started it, it runs on.
+		if (step == 1 && timeBgTween == null && ApplicationRingModel.CurrentModel == RingsFinalData.ModelTimeName) {
 			StartTimeBgTween(GameBgHeight, TimeBgTweenTimeScale);
 		}
 

@@ -86,7 +86,7 @@ public class LoopsTests : GameTest
     // ---- job 1: a round starts ----
 
     [Fact]
-    public void FirstTimedPlayRunsTheFourStepTutorial()
+    public void FirstTimedPlayRunsTheFourStepTutorialThenOneBarRunsToEmpty()
     {
         StartLoops(endless: false, tutorial: true);
         Assert.True(Shown("TimeBar"));
@@ -102,6 +102,13 @@ public class LoopsTests : GameTest
         Assert.Equal(3 * 1 + 3 * 2 + 3 * 1, ApplicationModel.Score); // the diagonal follows two moves without a clear
         Assert.All(Anchors, a => Assert.True(a.activeInHierarchy));
         Assert.True(Bar < 0); // the bar runs from the first placement
+        Run("wait 1");
+        Drag(0, 0, 0.5f); Drag(1, 1, 0.5f); Drag(2, 8, 1);        // the first real batch, on empty anchors
+        float before = Bar;
+        Run("wait 4");
+        Assert.Equal(-4 * 10 / 36f, Bar - before, 1);             // the base speed: the whole bar in 36 s
+        Run("wait 40");
+        Assert.Equal(-10, Bar, 2);
     }
 
     [Fact]
