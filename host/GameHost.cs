@@ -80,6 +80,11 @@ public class GameHost
                 Scenes.Spawn(type);
                 Frames(1);
                 break;
+            case "away":
+                // The app goes to the background and comes back: every active script hears the pause and the focus.
+                Engine.Broadcast("OnApplicationPause", true); Engine.Broadcast("OnApplicationFocus", false); Frames(1);
+                Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); Frames(1);
+                break;
             case "quit": Application.Quit(); Quit = true; break;
             default: throw new HostError("unknown command " + cmd);
         }

@@ -19,13 +19,17 @@ public static partial class Scenes
         Keep<UnityMainThreadDispatcher>();
         Keep<WWGMADManager>();
         Keep<CheckApplicationExit>();
-        Keep<ApplicationExitResumeController>();
+        // The break screen shown on a return from the background: a hidden canvas and a blank placeholder prefab.
+        var resume = Keep<ApplicationExitResumeController>();
+        Set(resume, "Canvas", UI("Canvas", resume.transform, false));
+        Set(resume, "adBreakPrefab", Prefab(UI("AdBreak", null)));
     }
 
-    static void Keep<T>() where T : Component
+    static T Keep<T>() where T : Component
     {
         var go = Obj(typeof(T).Name);
-        go.AddComponent<T>();
+        var c = go.AddComponent<T>();
         Object.DontDestroyOnLoad(go);
+        return c;
     }
 }

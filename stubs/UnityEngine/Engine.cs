@@ -21,6 +21,7 @@ namespace UnityEngine
         static List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static List<(float at, Action run)> delayed = new List<(float, Action)>();
         static int loadDepth;
+        static bool launched;
         internal static int currentScene = 1;
 
         /// <summary>Runs after the Update pass each frame (the tween engine hooks in here).</summary>
@@ -37,7 +38,7 @@ namespace UnityEngine
             coroutines = new List<Coroutine>(); invokes = new List<InvokeEntry>();
             pendingDestroy = new List<(Object, float)>();
             delayed = new List<(float, Action)>();
-            loadDepth = 0; currentScene = 1;
+            loadDepth = 0; currentScene = 1; launched = false;
             Time.ResetClock();
             OnReset?.Invoke();
         }
@@ -139,6 +140,8 @@ namespace UnityEngine
                     b.started = true;
                     Messages.Send(b, "Start", null);
                 }
+            // At launch the app gains focus once, as the engine tells every script.
+            if (!launched) { launched = true; Broadcast("OnApplicationFocus", true); }
             foreach (var b in live) if (Runs(b)) Messages.Send(b, "FixedUpdate", null);
             foreach (var b in live) if (Runs(b)) Messages.Send(b, "Update", null);
             RunInvokes();

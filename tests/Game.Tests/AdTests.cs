@@ -73,6 +73,19 @@ public class AdTests : GameTest
     }
 
     [Fact]
+    public void AReturnFromTheBackgroundShowsTheBreakScreenThenTheInterstitialButTheLaunchDoesNot()
+    {
+        Load("Home");
+        Run("wait 8");
+        Assert.DoesNotContain("ShowInter main_inter", Log.ToString());
+        Run("away");
+        Assert.True(SceneKit.Named("AdBreak(Clone)").activeInHierarchy);
+        Run("wait 1");
+        Assert.Contains("ShowInter main_inter", Log.ToString());
+        Assert.False(SceneKit.Named("AdBreak(Clone)").activeInHierarchy);
+    }
+
+    [Fact]
     public void AFailedLoadIsRetriedByTheLoadScheduler()
     {
         var noFill = Environment.GetEnvironmentVariable("AD_NO_FILL");

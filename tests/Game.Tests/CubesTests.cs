@@ -332,8 +332,10 @@ public class CubesTests : GameTest
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
     }
 
-    [Fact]
-    public void WithTheNetworkOffTheFirstGameOverOfTheDayOpensTheNetworkTipsWhoseCloseGoesOn()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void WithTheNetworkOffTheFirstGameOverOfTheDayOpensTheNetworkTipsWhoseCloseOrSettingsAndReturnGoOn(bool settings)
     {
         StartCubes(endless: true);
         Application.internetReachability = NetworkReachability.NotReachable;
@@ -349,8 +351,17 @@ public class CubesTests : GameTest
                     Assert.Equal("notReachable", typeof(NetworkTipsController).GetField("netstate", BindingFlags.Instance | BindingFlags.NonPublic)
                         .GetValue(Named("NetworkTips").GetComponent<NetworkTipsController>()));
                     Assert.DoesNotContain("[gameservices] signing in", Log.ToString());
-                    Run("click NetworkTips/Bg/CloseButton", "wait 3");
+                    if (settings)
+                    {
+                        Run("click NetworkTips/Bg/SettingsButton", "click NetworkTips/Bg/CloseButton", "wait 2");
+                        Assert.Contains("startActivity", Log.ToString());
+                        Assert.True(Shown("NetworkTips"), "Close is ignored once Settings left the app");
+                        Run("away");
+                    }
+                    else Run("click NetworkTips/Bg/CloseButton");
+                    Run("wait 3");
                     Assert.False(Shown("NetworkTips"));
+                    Assert.True(Shown("GameOver"));
                     Assert.Contains("[gameservices] signing in", Log.ToString());
                     Run("click GameOver/ReplayButton", "wait 4");
                 }
