@@ -55,9 +55,10 @@ namespace Ad
                 _nativeAd = null;
                 _nativeWrapper.Dispose();
             }
+            _nativeWrapper = unit;
             // FBNativeAdWrapper uses an as-cast, so a wrapper that does not hold a NativeAd gives
             // null here, and the panel is cleared.
-            _nativeAd = unit.Cvt2Native<NativeAd>();
+            _nativeAd = unit != null ? unit.Cvt2Native<NativeAd>() : null;
             Debug.Log("NativeAd nativeAd = FBNativeAdUnit.PopAvaiable(unit);");
             if (_nativeAd != null)
             {
@@ -72,6 +73,7 @@ namespace Ad
                 adChoices.gameObject.SetActive(true);
 
                 SetEnable(_clickable);
+                callToActionAdChoise.onClick.RemoveListener(OnAdChoiseClick);
                 callToActionAdChoise.onClick.AddListener(OnAdChoiseClick);
                 Debug.Log(gameObject.name);
                 _nativeAd.RegisterGameObject(gameObject);
