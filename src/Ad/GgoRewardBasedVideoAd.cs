@@ -29,7 +29,17 @@ namespace Ad
         internal override void Dispose()
         {
             calleeVideoStateChange = null;
-            rewardBasedVideo = null;
+            // The shared instance stays for the other units; only this unit's handlers are removed.
+            if (rewardBasedVideo != null)
+            {
+                rewardBasedVideo.OnAdLoaded -= HandleRewardBasedVideoLoaded;
+                rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+                rewardBasedVideo.OnAdOpening -= HandleRewardBasedVideoOpened;
+                rewardBasedVideo.OnAdStarted -= HandleRewardBasedVideoStarted;
+                rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+                rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
+                rewardBasedVideo.OnAdLeavingApplication -= HandleRewardBasedVideoLeftApplication;
+            }
             base.Dispose();
         }
 
