@@ -28,13 +28,14 @@ public class AdmobMediation
 	string video_and = "YOUR_ADMOB_REWARDED_UNIT_ID";
 
     /// <summary>
-    /// Start only initialises the app and picks the interstitial unit. Nothing loads until
-    /// InterLoad is called.
+    /// Start initialises the app, picks the interstitial unit and loads the rewarded ad. The
+    /// interstitial does not load until InterLoad is called.
     /// </summary>
     public void Start()
     {
         initAdmobAppId();
         initInterAds();
+        initRewardAds();
     }
     /// <summary>
     /// Does nothing until InterLoad has created the broker.
