@@ -67,7 +67,7 @@ public class AndroidNetCheck : MonoBehaviour  //安卓网络状态检测，单�
     }
     public bool IsAvailableMobile()
     {
-        return javaClassCheckNetWork.CallStatic<bool>("isAvailableWifi");
+        return javaClassCheckNetWork.CallStatic<bool>("isAvailableMobile");
     }
     public bool IsConnectedFast() //是否连接到快速网络
     {
