@@ -809,7 +809,7 @@ public class ApplicationModel : MonoBehaviour
         }
         else
         {
-            openBgMusic = true;
+            openBgMusic = false;
         }
 
         if (PlayerPrefs.HasKey("stageGiftClickTime"))
@@ -847,6 +847,7 @@ public class ApplicationModel : MonoBehaviour
             CountForShowStageBoxPop = 1;
         }
         popsPlayTime = GameUtils.GetPreInt(GameFinalData.PopsPlayTimeKey);
+        dualmatchPlayTime = GameUtils.GetPreInt(GameFinalData.DualMatchPlayTime);
         IapItemList = new List<IAPItem>() {
                 new IAPItem("120star",1, 0.99f, 6,120, 0, false),
                 new IAPItem("660star",5,4.99f,30,660,0, false),

@@ -293,6 +293,8 @@ public class CubesTests : GameTest
         Assert.True(ApplicationModel.Score > 0);
         Run("click Title/PauseButton", "wait 1", "click PauseGame/Panel/HomeButton", "frames 3");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        Load("Home");
+        Assert.False(ApplicationModel.openBgMusic); // the music stays off after a restart
     }
 
     // ---- jobs 6 and 7: revive, game over ----

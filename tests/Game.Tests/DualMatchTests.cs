@@ -239,6 +239,9 @@ public class DualMatchTests : GameTest
         Run("click GameOver/HomeButton", "wait 3");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
         Assert.Equal("60", Label("EndlessPage/DualMatch/Best"));
+        int played = ApplicationModel.DualMatchPlayTime;
+        Load("Home");
+        Assert.Equal(played, ApplicationModel.DualMatchPlayTime); // the rounds counted survive a restart
     }
 
     [Fact]
