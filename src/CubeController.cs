@@ -89,14 +89,14 @@ public class CubeController : MonoBehaviour {
   //size动画前层级要低于周围一格 以免遮挡
   public void SortOrderReduceOne () {
     // Block drops by 2 and patches by 3, so a default block at 20 goes to 18 and its patches to
-    // 17, below unscaled neighbours at 20/10. The label ends at 17, one below the sprite.
+    // 17, below unscaled neighbours at 20/10. The label ends at 19, one above the sprite.
     int ori = this.GetComponent<SpriteRenderer> ().sortingOrder;
     this.GetComponent<SpriteRenderer> ().sortingOrder = ori - 2;
     cubeSprite.GetComponent<SpriteRenderer> ().sortingOrder = ori - 2;
     for (int i = 0; i < patches.transform.childCount; i++) {
       patches.transform.GetChild (i).GetComponent<SpriteRenderer> ().sortingOrder = ori - 3;
     }
-    CubeNum.GetComponent<TextMeshPro> ().sortingOrder = cubeSprite.GetComponent<SpriteRenderer> ().sortingOrder - 1;
+    CubeNum.GetComponent<TextMeshPro> ().sortingOrder = cubeSprite.GetComponent<SpriteRenderer> ().sortingOrder + 1;
   }
 
   //教学插入时cube应该在面板的上面
