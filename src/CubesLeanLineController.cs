@@ -38,6 +38,7 @@ public class CubesLeanLineController : MonoBehaviour
 
     float LearnLineMoveDuration = 0.5f;
     List<Vector3> cubeOriLocalPosList = new List<Vector3>();
+    Sequence mergeLoopSequence;
 
     void Start()
     {
@@ -198,8 +199,8 @@ public class CubesLeanLineController : MonoBehaviour
         mergeCubeDespOne.SetActive(true);
         mergeCubeDespTwo.SetActive(false);
         ChangeArrowActiveAndColorAndCubeColor(new Color(255, 255, 255, 0),false, _color);
-        // Starts the endless merge loop; each call of step one starts another copy, because the
-        // loop is never killed.
+        // Starts the endless merge loop; any loop from an earlier call of step one is killed first.
+        if (mergeLoopSequence != null) mergeLoopSequence.Kill();
         CubeToEndTween();
         ADS.Instance.log("-------------------LearnStepOne");
 
@@ -213,6 +214,7 @@ public class CubesLeanLineController : MonoBehaviour
     {
         Vector3 pos = cubeList[4].transform.localPosition;
         Sequence cubeSequence = DOTween.Sequence();
+        mergeLoopSequence = cubeSequence;
         cubeSequence.Append(finger.transform.DOScale(1f, 0.3f))
             .Append(finger.transform.DOScale(0.8f, 0.3f))
             .Join(cubeList[0].transform.GetChild(0).GetComponent<Image>().DOFade(1, 0.3f))
@@ -243,6 +245,7 @@ public class CubesLeanLineController : MonoBehaviour
     {
         
         Sequence cubeSequence = DOTween.Sequence();
+        mergeLoopSequence = cubeSequence;
         cubeSequence
             .Join(cubeList[0].transform.DOLocalMove(cubeOriLocalPosList[0], 0.8f))
             .Join(cubeList[1].transform.DOLocalMove(cubeOriLocalPosList[1], 0.8f))
