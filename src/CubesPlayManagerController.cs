@@ -2197,6 +2197,10 @@ public class CubesPlayManagerController : PlayController
                     var c = currC.col;
                     DestroyCube(cubeDesps[r, c].cube);
                     CubeDesp desp = cubeDesps[r, c];
+                    if (desp.bombCube)
+                    {
+                        ApplicationCubesModel.bombCubeNum -= 1;
+                    }
                     desp.cube = null;
                     desp.bombCube = false;
                     desp.num = 1;

@@ -147,10 +147,12 @@ public class CubesTests : GameTest
     {
         StartCubes(endless: true);
         Paint(new[] { "XXX...", "......", "......", "......", "......", "......" });
+        ApplicationCubesModel.bombCubeNum = 3;
         Tap(0, 1);
         Run("wait 3");
         Assert.Equal(2 + 500, ApplicationModel.Score);
         Assert.Equal(36, ActiveCubes);
+        Assert.Equal(Board.Cast<CubeDesp>().Count(d => d.bombCube), ApplicationCubesModel.bombCubeNum); // the blast counts its bombs gone
     }
 
     [Theory]
