@@ -107,7 +107,7 @@ public class DailyCheckController : GameParentScript
             StatisticsController.Instance.LogRewardAdInterrupt(LogModel.Instance.adGameType.sign, LogModel.Instance.adGamemode.sign, LogModel.Instance.adPosition.sign);
             ChangSignInfo(false);
         }
-        clickable = true;
+        clickable = false;
     }
 
     public override void RewardAdClick(object sender, System.EventArgs args)
@@ -315,8 +315,8 @@ public class DailyCheckController : GameParentScript
         }
     }
     /// <summary>
-    /// Clicks are blocked while the ad plays and released in RewardAdClose, or straight away when
-    /// no ad is ready.
+    /// Clicks are blocked while the ad plays and stay blocked once RewardAdClose pays, or are
+    /// released straight away when no ad is ready.
     /// </summary>
     public void OnVideoDoubleBtnClick()
     {

@@ -229,9 +229,9 @@ public class HomeRewardsTests : GameTest
     public void SignInVideoClaimPaysFourTimesAfterTheRewardedVideo()
     {
         LoadWithSignIn(1, 1);
-        Run("click DailyCheck/Panel/AdsView/VideoButtonVI", "wait 8");
+        Run("click DailyCheck/Panel/AdsView/VideoButtonVI", "wait 2.5", "click DailyCheck/Panel/ReceiveButton", "wait 5");
 
-        Assert.Equal(60, ApplicationModel.StarNum); // day 2: 15 x 4
+        Assert.Equal(60, ApplicationModel.StarNum); // day 2: 15 x 4, and the claim tapped as the panel leaves pays nothing
         Assert.Equal(2, PlayerPrefs.GetInt("continuousdays"));
     }
 
