@@ -1538,7 +1538,7 @@ public class DualMatchGameManager : PlayController
                 // Restores the size used by the current screen scale; at the design resolution
                 // scale is 1.
                 var.transform.localScale = Vector2.one / scale;
-                fallSeq.Join(var.transform.DOLocalMove(var.targetPos, 0.14f).SetEase(Ease.Linear));
+                var.transform.DOLocalMove(var.targetPos, 0.14f).SetEase(Ease.Linear);
             }
         });
         fallSeq.AppendInterval(1f);
