@@ -10,9 +10,9 @@ public class GameDateAssetBundle
 {
     static GameDateAssetBundle Instance;
     
-    string nameOfAssetBundle;
-    string nameOfObjectToLoad;
-    ApplicationModel.GameType gameType;
+    [SerializeField] string nameOfAssetBundle;
+    [SerializeField] string nameOfObjectToLoad;
+    [SerializeField] ApplicationModel.GameType gameType;
 
     List<GameDateAssetBundle> GameDateAssetBundleList;
 
