@@ -40,7 +40,10 @@ public class GameObjectBounds : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        ApplySafeArea();
+        if (!changeSize)
+        {
+            ApplySafeArea();
+        }
     }
 
     private void Awake()
