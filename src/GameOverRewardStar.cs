@@ -143,6 +143,7 @@ public class GameOverRewardStar : MonoBehaviour
         item.transform.DOLocalMove(new Vector3(ApplicationModel.screenW + item.GetComponent<RectTransform>().rect.width / 2f, localPosition.y, localPosition.z), itemMoveTime).SetEase(Ease.InOutBack).OnComplete(delegate
         {
             buttonNotCanCick = false;
+            item.transform.localPosition = localPosition;
             // Deactivates this screen before showing GameOver, so GameOver's own OnEnable runs
             // after this one is hidden.
             base.gameObject.SetActive(false);
