@@ -150,8 +150,8 @@ public class GameResurrent : GameParentScript
     {
         if (videoBtnTween != null)
         {
-            // Restart reuses a paused or finished tween; a killed one is not reset to null, so
-            // Restart would act on a dead tween.
+            // Restart reuses a paused or finished tween; a killed one is reset to null, so it is
+            // built anew below.
             videoBtnTween.Restart();
         }
         else
@@ -283,6 +283,7 @@ public class GameResurrent : GameParentScript
             if (videoBtnTween != null)
             {
                 videoBtnTween.Kill();
+                videoBtnTween = null;
             }
             MusicController.PlaySoundByName("button");
             clickable = false;
@@ -308,6 +309,7 @@ public class GameResurrent : GameParentScript
             if (videoBtnTween != null)
             {
                 videoBtnTween.Kill();
+                videoBtnTween = null;
             }
             ReturnPlayGame();
         }
@@ -320,6 +322,7 @@ public class GameResurrent : GameParentScript
             if (videoBtnTween != null)
             {
                 videoBtnTween.Kill();
+                videoBtnTween = null;
             }
             NorMalGameOver();
         }
