@@ -75,7 +75,7 @@ public class LoadScheduler {
 			mLoader [pq.Key].OnAdRewardSkiped += HandleRewardSkiped;
 			mLoader [pq.Key].OnAdClosed += HandleAdClosed;
 			mLoader [pq.Key].OnAdOpening += HandleOpening;
-			mLoader [pq.Key].OnAdLeavingApplication += this.OnAdLeavingApplication;
+			mLoader [pq.Key].OnAdLeavingApplication += HandleLeavingApplication;
 
 			// Unguarded platforms start loading now, with quota. Guarded ones wait for load().
 			if(!pq.Value.First.loadGuard){
@@ -117,6 +117,13 @@ public class LoadScheduler {
 	{
 		if (OnAdOpening != null) {
 			OnAdOpening (sender, args);
+		}
+	}
+
+	protected void HandleLeavingApplication (object sender, EventArgs args)
+	{
+		if (OnAdLeavingApplication != null) {
+			OnAdLeavingApplication (sender, args);
 		}
 	}
 
