@@ -43,7 +43,7 @@ public class LocalizationController : MonoBehaviour
             // A null result leaves the original text untouched.
             if (result != null)
             {
-                txt.text = formatTxt + result;
+                txt.text = result;
             }
         }
         else if (GetComponent<TextMeshProUGUI>())
