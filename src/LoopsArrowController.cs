@@ -10,6 +10,8 @@ public class LoopsArrowController : MonoBehaviour
 {
     [SerializeField] private List<GameObject> arrowList;
 
+    private readonly List<Sequence> activeSequences = new List<Sequence>();
+
     private void Start()
     {
         
@@ -25,11 +27,21 @@ public class LoopsArrowController : MonoBehaviour
         
     }
 
+    private void OnDisable()
+    {
+        foreach (Sequence seq in activeSequences)
+        {
+            seq.Kill();
+        }
+        activeSequences.Clear();
+    }
+
     public void initArrows()
     {
         // Each column shrinks its three arrows one after another, then grows them back in the same
         // order: six steps of 0.3 s, so 1.8 s per cycle.
         Sequence seqColOne = DOTween.Sequence();
+        activeSequences.Add(seqColOne);
         seqColOne
             .Append(arrowList[6].transform.DOScale(0, 0.3f))
             .Append(arrowList[3].transform.DOScale(0, 0.3f))
@@ -44,6 +56,7 @@ public class LoopsArrowController : MonoBehaviour
             });
         
         Sequence seqColTwo = DOTween.Sequence();
+        activeSequences.Add(seqColTwo);
         seqColTwo
             .Append(arrowList[7].transform.DOScale(0, 0.3f))
             .Append(arrowList[4].transform.DOScale(0, 0.3f))
@@ -57,6 +70,7 @@ public class LoopsArrowController : MonoBehaviour
             });
         
         Sequence seqColThree = DOTween.Sequence();
+        activeSequences.Add(seqColThree);
         seqColThree
             .Append(arrowList[8].transform.DOScale(0, 0.3f))
             .Append(arrowList[5].transform.DOScale(0, 0.3f))
