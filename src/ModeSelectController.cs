@@ -198,6 +198,7 @@ public class ModeSelectController : MonoBehaviour
         ApplicationLapsModel.addPlayLapsTimeNotBackHome(ptime);
 
         ApplicationModel.LapsPlayTime += 1;
+        playTime = ApplicationModel.LapsPlayTime;
         ApplicationModel.LastPlayGame = GameFinalData.LapsName;
         ApplicationLapsModel.CurrentModel = LapsFinalData.ModelNumberOfTrunsName;
     
@@ -209,6 +210,7 @@ public class ModeSelectController : MonoBehaviour
         ApplicationCubesModel.addPlayCubesTimeNotBackHome(ptime);
 
         ApplicationModel.CubesPlayTime += 1;
+        playTime = ApplicationModel.CubesPlayTime;
         ApplicationModel.LastPlayGame = GameFinalData.CubesName;
         ApplicationCubesModel.CurrentModel = CubeFinalData.ModelRotateName;
     }
@@ -219,6 +221,7 @@ public class ModeSelectController : MonoBehaviour
         ApplicationRingModel.addPlayRingsTimeNotBackHome(ptime);
 
         ApplicationModel.RingsPlayTime += 1;
+        playTime = ApplicationModel.RingsPlayTime;
         ApplicationRingModel.CurrentModel = RingsFinalData.ModelTimeName;
         ApplicationModel.LastPlayGame = GameFinalData.RingsName;
         

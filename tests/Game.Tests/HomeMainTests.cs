@@ -109,14 +109,15 @@ public class HomeMainTests : GameTest
     [Fact]
     public void ModePanelSetsTheModeAndLoadsTheSceneAfterAnInterstitialWhenTheGateAllowsOne()
     {
-        Load("Home", () => PlayerPrefs.SetInt("lapsPlayTime", 1));
+        Load("Home", () => { PlayerPrefs.SetInt("lapsPlayTime", 1); PlayerPrefs.SetInt("cubesPlayTime", 1); });
         Run("wait 5", "click LapsModes", "wait 1", "click LapsModeSelect/Items/Endless", "wait 3");
         Assert.Contains("[admob] interstitial closed", Log.ToString());
         Assert.Equal("Laps", SceneManager.GetActiveScene().name);
         Assert.Equal(2, PlayerPrefs.GetInt("lapsPlayTime"));
         Assert.Equal(LapsFinalData.ModelEndlessName, ApplicationLapsModel.CurrentModel);
 
-        Run("scene Home", "frames 3", "click CubesModes", "wait 1", "click CubesModeSelect/Items/Challenge", "wait 1");
+        Run("scene Home", "frames 3", "click CubesModes", "wait 1", "click CubesModeSelect/Items/Challenge", "wait 3");
+        Assert.Equal(2, Log.ToString().Split("[admob] interstitial closed").Length - 1); // the challenge counts its play too
         Assert.Equal("Cubes", SceneManager.GetActiveScene().name);
         Assert.Equal("cubes", PlayerPrefs.GetString("lastPlayGame"));
         Assert.Equal(CubeFinalData.ModelRotateName, ApplicationCubesModel.CurrentModel);
