@@ -596,8 +596,8 @@ public class PopsGameManager : PlayController
 
 
         // A 2048 ball does not merge. It is placed in the nearest free neighbour slot and explodes
-        // there. The empty-neighbour check below is not done for it.
-        if (checkIs2KPop(flyball)) // 遇到2048的球
+        // there. With no free neighbour slot it is handled by the empty-neighbour check below.
+        if (checkIs2KPop(flyball) && allowedNeighBors.Count > 0) // 遇到2048的球
         {
             SlotDesp nearest = getNearestSlot(allowedNeighBors, flyball.transform.position);
 
