@@ -169,12 +169,17 @@ public class QuotaAllocator
 				if (mAdCallQueue.ContainsKey (adType) && mAdCallQueue [adType].Count > 0) {
 					var adCallback = mAdCallQueue [adType].Dequeue ();
 					// Each served callback takes one slot.
-					adCallback ();
+					if (adCallback != null) {
+						adCallback ();
+					}
 					mQuota--;
 				}
 				if (mQuota <= 0) {
 					break;
 				}
+			}
+			if (mQuota <= 0) {
+				break;
 			}
 		}
 	}
