@@ -149,9 +149,9 @@ public class SelectLevelPanel : MonoBehaviour
         // level. A missing key reads as 0.
         int playerUnlockLevelIndex = PlayerPrefs.GetInt(targetGroup.category);
         Color beginLightColor = Color.black;
-        // A page always takes exactly 50 levels from startLevelIndex, so the group's level list
-        // must reach that far.
-        for (int i = startLevelIndex;i < startLevelIndex + 50;i++)
+        // A page takes up to 50 levels from startLevelIndex, stopping at the end of the group's
+        // level list.
+        for (int i = startLevelIndex;i < Math.Min(startLevelIndex + 50, targetGroup.levels.Count);i++)
         {
             Level level = targetGroup.levels[i];
             // Needs the pool to have finished instantiating. renderPage waits for this before the
