@@ -110,10 +110,11 @@ public class StageBoxPopController : GameParentScript
 
     public void CallBack_OnReciveBtnClick(string msg)
     {
-        // Any result other than exactly "success", including null, leaves clickable false and the
-        // popup open.
+        // Any result other than exactly "success", including null, re-arms the buttons and leaves
+        // the popup open.
         if (null == msg || "success" != msg)
         {
+            clickable = true;
             return;
         }
 
