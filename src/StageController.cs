@@ -247,6 +247,11 @@ public class StageController : BaseStageController
         flyStarSequence = null;
         DOTween.Kill("flyEndSequence");
         flyEndSequence = null;
+        if (null != flayStarCoroutine)
+        {
+            StopCoroutine(flayStarCoroutine);
+        }
+        flayStarCoroutine = null;
         ApplicationModel.preStageSinceTime = 0f;
     }
 
