@@ -186,10 +186,10 @@ public class TweenUtil : MonoBehaviour
         }
         foreach (GameObject obj in EnableScaleUIList)
         {
-            // Only the shrink to zero joins the returned sequence; the 1.1 pop runs in a separate
-            // sequence at the same time.
-            DOTween.Sequence().Append(obj.transform.DOScale(1.1f, 0.3f))
-                .Append(seq.Join(obj.transform.DOScale(0f, EDSD)));
+            // Each object pops to 1.1 and then shrinks to zero; all objects run together in the
+            // returned sequence.
+            seq.Join(DOTween.Sequence().Append(obj.transform.DOScale(1.1f, 0.3f))
+                .Append(obj.transform.DOScale(0f, EDSD)));
         }
         return seq;
     }
