@@ -285,7 +285,8 @@ public class UnlockAchievementController : MonoBehaviour
 			}
 			return result;
 		}
-        return false;
+        // Below 100 no tier is due.
+        return true;
 	}
 
 	/// <summary>

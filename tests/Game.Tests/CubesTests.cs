@@ -342,6 +342,7 @@ public class CubesTests : GameTest
     public void WithTheNetworkOffTheFirstGameOverOfTheDayOpensTheNetworkTipsWhoseCloseOrSettingsAndReturnGoOn(bool settings)
     {
         StartCubes(endless: true);
+        ApplicationModel.HighScore = 100; // the talent tier is due, so the sign-in has work to do
         Application.internetReachability = NetworkReachability.NotReachable;
         try
         {
