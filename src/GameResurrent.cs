@@ -128,7 +128,7 @@ public class GameResurrent : GameParentScript
     {
         resModel.Score.GetComponent<TextMeshProUGUI>().text = ApplicationModel.Score.ToString("N0");
         TextMeshProUGUI component = resModel.highScore.GetComponent<TextMeshProUGUI>();
-        component.text = string.Empty + ApplicationModel.HighScore.ToString("N0");
+        component.text = ApplicationModel.HighScore.ToString("N0");
     }
 
     public void CloseBtnTween()
@@ -242,7 +242,7 @@ public class GameResurrent : GameParentScript
             MusicController.PlaySoundByName("button");
             // When ADS says no ad should show for id 5, the callback runs at once as if it had
             // succeeded.
-            if (!ADS.Instance.isShowADS(string.Empty + 5))
+            if (!ADS.Instance.isShowADS("5"))
             {
                 CallBack_OnVideoBtnClick("success");
             }

@@ -819,7 +819,7 @@ public class LapsPlayManager : PlayController
                     }
                     else
                     {
-                        MusicController.PlaySoundByName("laps_merge" + 11);
+                        MusicController.PlaySoundByName("laps_merge11");
                     }
                     tarLap.transform.DOScale(0.4f, 0.033f).OnComplete(ChangeItemShow);
 

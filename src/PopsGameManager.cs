@@ -112,7 +112,7 @@ public class PopsGameManager : PlayController
 
         if (isPropTutorFinished)
         {
-            bombPriceText.text = 15 + "";
+            bombPriceText.text = "15";
         }
         else
         {

@@ -95,7 +95,7 @@ public class StageBoxPopController : GameParentScript
         clickable = false;
         // When the placement allows an ad, the result comes back by name-based callback on this
         // GameObject; otherwise the callback runs at once with "success".
-        if (ADS.Instance.isShowADS($"{6}"))
+        if (ADS.Instance.isShowADS("6"))
         {
             ADS.Instance.showVideoADS(gameObject.name, "CallBack_OnReciveBtnClick","6");
 

@@ -90,7 +90,7 @@ public class StoreController : GameParentScript
         buyIndex = 0;
         if (PlayerPrefs.GetInt("store_star", 0) < 5)
         {
-			ADS.Instance.showVideoADS (gameObject.name, "Success2", string.Empty + 4);
+			ADS.Instance.showVideoADS (gameObject.name, "Success2", "4");
         }
         else
         {
