@@ -221,7 +221,7 @@ public class DokuGameOverController : GameOverController
         base.RewardAdClick(sender, args);
         StatisticsController.Instance.LogRewardAdClick(LogModel.Instance.gametype, LogModel.Instance.gamemode, LogModel.Instance.adPosition.gameOverGift);
         // Unsubscribes at once so one ad click is counted only a single time.
-        WWGMADManager.Instance.OnRewardClick -= new System.EventHandler<System.EventArgs>(RewardAdClick);
+        WWGMADManager.Instance.OnRewardClick -= RewardAdClick;
     }
     public override void RewardAdClose(object sender, System.EventArgs args)
     {

@@ -571,7 +571,7 @@ public class DualMatchGameManager : PlayController
         // With a 6x6 board x = (colu - 3) * D and y = (3 - row) * D, before OddOffset is added.
         // OddOffset moves everything right by D/2 and down by 1, so column 0 sits at x = -2.5D and
         // column 5 at x = 2.5D. Row 0 is the top and row 5 the bottom.
-        return new Vector2((float)(colu - COLUMN / 2), (float)(ROW - (row + (ROW + 1) / 2))) * BALL_DIAMETER + OddOffset;
+        return new Vector2(colu - COLUMN / 2, ROW - (row + (ROW + 1) / 2)) * BALL_DIAMETER + OddOffset;
     }
     #endregion
     bool checkLevelPass()

@@ -145,7 +145,7 @@ public class GameOverFlyStarCon : MonoBehaviour
 			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.flyStarModel.rewardStarPrefab, this.rewardStar.transform.parent);
 			// Alternating signs spread the copies left and right and up and down around the
 			// button, with random jitter added.
-			gameObject.transform.localPosition = new Vector3(localStarBtnPos.x + (10f + (float)i) * Mathf.Pow(-1f, (float)i) + (float)num2, localStarBtnPos.y + 10f * Mathf.Pow(-1f, (float)i) + (float)num3, localStarBtnPos.z);
+			gameObject.transform.localPosition = new Vector3(localStarBtnPos.x + (10f + i) * Mathf.Pow(-1f, i) + num2, localStarBtnPos.y + 10f * Mathf.Pow(-1f, i) + num3, localStarBtnPos.z);
 			rewardStarList.Add(gameObject);
 			sequence.Join(gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.WorldAxisAdd));
 		}
@@ -181,7 +181,7 @@ public class GameOverFlyStarCon : MonoBehaviour
 		{
 			// Later copies fly longer, so they land one by one, intervalDuration apart. For
 			// example, copies land at 0.6, 0.8 and 1.0 seconds.
-			float moveDuration = 0.4f + (float)(j + 1) * intervalDuration;
+			float moveDuration = 0.4f + (j + 1) * intervalDuration;
 			GameObject rewarStarPre = rewardStarList[j];
 			int starIndex = j;
 			sequence.Join(rewarStarPre.transform.DORotate(new Vector3(0f, 0f, 180f), moveDuration, RotateMode.WorldAxisAdd));
@@ -202,7 +202,7 @@ public class GameOverFlyStarCon : MonoBehaviour
 				rewarStarPre.transform.localScale = Vector3.zero;
 				this.DoTweenStarImage();
 			}));
-			DOTween.Sequence().AppendInterval(1f + (float)(j + 1) * intervalDuration).OnComplete(delegate
+			DOTween.Sequence().AppendInterval(1f + (j + 1) * intervalDuration).OnComplete(delegate
 			{
 				MusicController.PlaySoundByName("flystar");
 			});

@@ -172,7 +172,7 @@ public class GameOverRewardStar : MonoBehaviour
         {
             // Drains the bar linearly so it empties after resurrentShowTime seconds, whatever the
             // frame rate.
-            TimeBar.GetComponent<UnityEngine.UI.Image>().fillAmount -= 1f / (float)GameFinalData.resurrentShowTime * Time.deltaTime;
+            TimeBar.GetComponent<UnityEngine.UI.Image>().fillAmount -= 1f / GameFinalData.resurrentShowTime * Time.deltaTime;
             // TimeBarOption is cleared first so the exit runs only once when the bar reaches zero.
             if (TimeBar.GetComponent<UnityEngine.UI.Image>().fillAmount <= 0f)
             {

@@ -78,7 +78,7 @@ public abstract class GameParentScript : MonoBehaviour
     {
         // With an ad-break overlay assigned, it stays up for 0.7 s before the interstitial;
         // otherwise the ad is shown at once.
-        if ((bool)adBreak)
+        if (adBreak)
         {
             adBreak.SetActive(true);
             Sequence sequence = DOTween.Sequence();

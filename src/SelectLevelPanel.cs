@@ -226,7 +226,7 @@ public class SelectLevelPanel : MonoBehaviour
         setToggles(to);
         var targetPage = pages[to];
         Group targetGroup = pages[to].GetComponent<DokuPageController>().currentGroup;
-        ((TMPro.TMP_Text) this.curModelText).text =
+        this.curModelText.text =
             I18n.Instance.__(targetGroup.category + "{0}", string.Empty);
 
         //已滚动过且已生成按钮
