@@ -514,8 +514,7 @@ public class ApplicationModel : MonoBehaviour
             userPlayGameTypeList = value;
             Dictionary<string, List<string>> userlistData = new Dictionary<string, List<string>>();
             userlistData.Add("userPlayGameTypeList", userPlayGameTypeList);
-            Dictionary<string, List<string>> dic = userlistData;
-            PlayerPrefs.SetString("userPlayGameTypeList", JsonConvert.SerializeObject(dic));
+            PlayerPrefs.SetString("userPlayGameTypeList", JsonConvert.SerializeObject(userlistData));
         }
         get { return userPlayGameTypeList; }
     }

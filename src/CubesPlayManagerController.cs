@@ -1320,9 +1320,7 @@ public class CubesPlayManagerController : PlayController
 
         step++;
         dataStep++;
-        // The self-assignment has no effect; oriNum is just the tapped cube's value before the
-        // sum.
-        int oriNum = cubeDesps[row, col].num = cubeDesps[row, col].num;
+        int oriNum = cubeDesps[row, col].num;
 
         //add num
         foreach (RowCol currC in currCombineRowCol)

@@ -139,14 +139,12 @@ public class GameUtils
     {
         // Example: 90061 gives 86400. This is UTC midnight, not local. Negative inputs round
         // toward zero, so they move later.
-        long zerotime = (time / 86400) * 86400;
-        return zerotime;
+        return (time / 86400) * 86400;
     }
     // 这里拿到0点的时间搓 以后判断一天的时候应该都可以用到
     public static long ZeroTimeByMillSecondTimeStamp(long time)
     {
-        long zerotime = (time / 86400000) * 86400000;
-        return zerotime;
+        return (time / 86400000) * 86400000;
     }
 
     /// <summary>
@@ -161,8 +159,7 @@ public class GameUtils
         int nWeek = (int)time1.DayOfWeek - 1;//星期天 0
         if (nWeek == -1) { nWeek = 6; };
         TimeSpan sp = new TimeSpan(nWeek, 0, 0, 0);
-        long wdt = Convert.ToInt64((time1.Subtract(sp) - PlayDtStart).TotalSeconds);
-        return wdt;
+        return Convert.ToInt64((time1.Subtract(sp) - PlayDtStart).TotalSeconds);
     }
 
     public static long GetWeekFirstZeroMillSecond(long time)
@@ -173,8 +170,7 @@ public class GameUtils
         int nWeek = (int)time1.DayOfWeek - 1;//星期天 0
         if (nWeek == -1) { nWeek = 6; };
         TimeSpan sp = new TimeSpan(nWeek, 0, 0, 0);
-        long wdt = Convert.ToInt64((time1.Subtract(sp) - PlayDtStart).TotalMilliseconds);
-        return wdt;
+        return Convert.ToInt64((time1.Subtract(sp) - PlayDtStart).TotalMilliseconds);
     }
 
     /// <summary>

@@ -59,9 +59,7 @@ public class GradeLogoController : MonoBehaviour
 
         // The bar ends at xPos minus the full width, so a full grade lands at local x 0. For
         // example, width 200 and 30 of 60 seconds moves to -100 over 0.75 seconds.
-        Tween grade = gradeBar.transform.DOLocalMoveX((xPos - allMoveDis), time);
-
-        return grade;
+        return gradeBar.transform.DOLocalMoveX((xPos - allMoveDis), time);
     }
 
     public void SetGradeBarToLeft()

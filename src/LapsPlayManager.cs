@@ -1184,10 +1184,6 @@ public class LapsPlayManager : PlayController
                 }
             }
         }
-        if (lapDesp != null)
-        {
-            return lapDesp;
-        }
         return lapDesp;
     }
 

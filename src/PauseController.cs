@@ -17,8 +17,6 @@ public class PauseController:GameParentScript
     [SerializeField]
     private GameObject MusicCloseIcon;
 
-    private static TweenCallback abv;
-
     public void MusicButtonClick()
     {
         MusicController.PlaySoundByName("button");

@@ -1490,8 +1490,6 @@ public class PopsGameManager : PlayController
         });
     }
 
-    private static TweenCallback ack;
-
     private void doScaleFrom0ToOne(RowDesp rowDesp)
     {
         var Seq = DOTween.Sequence();
@@ -1509,9 +1507,7 @@ public class PopsGameManager : PlayController
             }
         }
 
-        // The callback is cached in a static field so the same delegate is reused for every new
-        // row.
-        Seq.OnComplete(ack ?? (ack = () => PopsShootManager.Instance.shootLock = false));
+        Seq.OnComplete(() => PopsShootManager.Instance.shootLock = false);
     }
 
 

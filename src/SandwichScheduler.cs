@@ -33,8 +33,7 @@ public class SandwichScheduler
 #elif UNITY_IPHONE
 		configName += "_ios";
 #endif
-        string text = String.Empty;
-       text = RemoteConfigSingleton.Instance.getStringValue(this.configName, String.Empty);
+        string text = RemoteConfigSingleton.Instance.getStringValue(this.configName, String.Empty);
 
         if (text == null || text.Length == 0)
         {
