@@ -1471,7 +1471,7 @@ public class CubesPlayManagerController : PlayController
                
                 cubeController.SetCubeNumText(50);
                 cubeController.SetCubeSpriteColor(_color);
-                ApplicationModel.Score += 50;
+                ApplicationModel.Score += CubeFinalData.bombCubeScore;
                 stageController.ChangeCurrentStep(50);
                 callBack();
             });

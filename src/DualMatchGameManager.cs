@@ -524,7 +524,7 @@ public class DualMatchGameManager : PlayController
     {
         if (!gameTutorFinished)
         {
-            if (column % 6 == 2)
+            if (column % COLUMN == 2)
             {
                 if (row <= 2)
                 {
@@ -536,7 +536,7 @@ public class DualMatchGameManager : PlayController
                     return row % 2 == 0 ? 2 : 1;
                 }
             }
-            else if (column % 6 == 3)
+            else if (column % COLUMN == 3)
             {
                 if (row <= 2)
                 {
@@ -1493,7 +1493,7 @@ public class DualMatchGameManager : PlayController
 
             int k = nulls.Count;
             // A full column (6 survivors) is left untouched and needs no new balls.
-            if (k < 6)
+            if (k < ROW)
             {
                 // Compacts the surviving balls of this column to the bottom rows. k counts down
                 // from the survivor count, so the lowest survivor lands in row 5 and the

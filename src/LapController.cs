@@ -41,7 +41,7 @@ public class LapController : MonoBehaviour
     {
         this.type = _type;
         this.num = _num;
-        if (_type != -1)
+        if (_type != LapsFinalData.BombPropType)
         {
             this.gameObject.GetComponent<SpriteRenderer>().sprite = this.SpriteBallList[_type];
             this.numImg.GetComponent<SpriteRenderer>().sprite = this.SpriteNumList[_type];

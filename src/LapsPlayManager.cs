@@ -161,9 +161,9 @@ public class LapsPlayManager : PlayController
         // centre slot.
         float miu = (float)row * LAP_RADIUS;
         Vector3 vector = Vector3.up * miu;
-        // Even spacing assumes row * 6 matches the row * soltBaseNum slots used elsewhere. For row
-        // 1 that gives 60 degrees per column, so col 3 sits at 180 degrees.
-        float angle = (float)col * (360f / (float)(row * 6));
+        // Even spacing over the row's row * soltBaseNum slots. For row 1 that gives 60 degrees per
+        // column, so col 3 sits at 180 degrees.
+        float angle = (float)col * (360f / (float)(row * LapsFinalData.soltBaseNum));
         Vector3 point = Quaternion.Euler(0f, 0f, 1f * angle) * vector;
         return centerPos + point;
     }
