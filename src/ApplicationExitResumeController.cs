@@ -132,10 +132,10 @@ public class ApplicationExitResumeController : MonoBehaviour
         }
     }
 
-    private void OnApplicationPause(bool hasFocus)
+    private void OnApplicationPause(bool pauseStatus)
     {
-        DebugUtils.DebugLog("CheckApplicationExit hasFocus==" + hasFocus);
-        if (hasFocus)
+        DebugUtils.DebugLog("CheckApplicationExit pauseStatus==" + pauseStatus);
+        if (pauseStatus)
         {
             if (Input.GetKey(KeyCode.Home))
             {
@@ -146,13 +146,13 @@ public class ApplicationExitResumeController : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite its name, the parameter is true when focus is gained, and that is the only case that
-    /// counts as a resume.
+    /// The parameter is true when focus is gained, and that is the only case that counts as a
+    /// resume.
     /// </summary>
-    private void OnApplicationFocus(bool pauseStatus)
+    private void OnApplicationFocus(bool hasFocus)
     {
-        DebugUtils.DebugLog("CheckApplicationExit OnApplicationFocus pauseStatus===" + pauseStatus);
-        if (pauseStatus)
+        DebugUtils.DebugLog("CheckApplicationExit OnApplicationFocus hasFocus===" + hasFocus);
+        if (hasFocus)
         {
             ResumeApp();
         }

@@ -40,10 +40,10 @@ public class CheckApplicationExit : MonoBehaviour {
 	/// <summary>
 	/// Unity passes true here when the app is paused, so the pause is recorded.
 	/// </summary>
-	void OnApplicationPause (bool hasFocus)
+	void OnApplicationPause (bool pauseStatus)
 	{
-		Debug.Log ("CheckApplicationExit hasFocus=="+hasFocus);
-		if (hasFocus) {
+		Debug.Log ("CheckApplicationExit pauseStatus=="+pauseStatus);
+		if (pauseStatus) {
 			if (Input.GetKey(KeyCode.Home))
 			{
 				Debug.Log("CheckApplicationExit OnApplicationPause  home keydown");
@@ -55,10 +55,10 @@ public class CheckApplicationExit : MonoBehaviour {
 	/// Unity passes true here when focus returns. A resume therefore logs the time since the last
 	/// recorded pause.
 	/// </summary>
-	void OnApplicationFocus (bool pauseStatus)
+	void OnApplicationFocus (bool hasFocus)
 	{
-		Debug.Log ("CheckApplicationExit OnApplicationFocus pauseStatus==="+pauseStatus);
-		if (pauseStatus) {
+		Debug.Log ("CheckApplicationExit OnApplicationFocus hasFocus==="+hasFocus);
+		if (hasFocus) {
 			ResumeApp ();
 		}
 	}

@@ -159,17 +159,17 @@ public class NetworkTipsController : GameParentScript
 	}
 
 
-    void OnApplicationPause(bool hasFocus)
+    void OnApplicationPause(bool pauseStatus)
     {
-        if (hasFocus)
+        if (pauseStatus)
         {
 			PauseTime ();
         }
     }
 
-    void OnApplicationFocus(bool pauseStatus)
+    void OnApplicationFocus(bool hasFocus)
     {
-        if (pauseStatus)
+        if (hasFocus)
         {
 			ResumeApp ();
         }
