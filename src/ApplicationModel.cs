@@ -918,8 +918,8 @@ public class ApplicationModel : MonoBehaviour
         }
         int dis = curr - loginTime;
         int cnt = dis / 21600;
-        int isEven = cnt % 2;
-        currSPOffer = spOfferList[isEven];
+        int offerIndex = cnt % 2;
+        currSPOffer = spOfferList[offerIndex];
         // The end time is aligned to the next window boundary rather than to the current time, so
         // every call in the same window gives the same ending.
         currSPOffer.ending = loginTime + (cnt + 1) * 21600;

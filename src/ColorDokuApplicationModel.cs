@@ -11,12 +11,12 @@ public  class ColorDokuApplicationModel
 		/// </summary>
 		static ColorDokuApplicationModel()
         {
-			DateTime sf = DateTime.Now;
-			var ff = Resources.Load<TextAsset>("colordoku/caidu");
-			groups = JsonConvert.DeserializeObject<List<Group>>(ff.text);
+			DateTime loadStart = DateTime.Now;
+			var levelsJson = Resources.Load<TextAsset>("colordoku/caidu");
+			groups = JsonConvert.DeserializeObject<List<Group>>(levelsJson.text);
 			CurrGroup = groups[0];
 			Currlevel = CurrGroup.levels[0];
-			Debug.Log((DateTime.Now - sf).TotalSeconds);
+			Debug.Log((DateTime.Now - loadStart).TotalSeconds);
         }
 		public static int SolvesCount
         {

@@ -198,8 +198,8 @@ public class GameInAniController : MonoBehaviour
     /// </summary>
     public Vector2 GetRectTransFormLocalSize(GameObject go)
     {
-        Rect phoneListRect = go.GetComponent<RectTransform>().rect;
-        return new Vector2(phoneListRect.width, phoneListRect.height) * 0.0052f;
+        Rect rect = go.GetComponent<RectTransform>().rect;
+        return new Vector2(rect.width, rect.height) * 0.0052f;
     }
 
     /// <summary>

@@ -140,14 +140,14 @@ public class GameOverFlyStarCon : MonoBehaviour
 		// one.
 		for (int i = 0; i < rewardStarStarNum - 1; i++)
 		{
-			int num2 = UnityEngine.Random.Range(-120, 120);
-			int num3 = UnityEngine.Random.Range(-30, 60);
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.flyStarModel.rewardStarPrefab, this.rewardStar.transform.parent);
+			int jitterX = UnityEngine.Random.Range(-120, 120);
+			int jitterY = UnityEngine.Random.Range(-30, 60);
+			GameObject starCopy = UnityEngine.Object.Instantiate<GameObject>(this.flyStarModel.rewardStarPrefab, this.rewardStar.transform.parent);
 			// Alternating signs spread the copies left and right and up and down around the
 			// button, with random jitter added.
-			gameObject.transform.localPosition = new Vector3(localStarBtnPos.x + (10f + i) * Mathf.Pow(-1f, i) + num2, localStarBtnPos.y + 10f * Mathf.Pow(-1f, i) + num3, localStarBtnPos.z);
-			rewardStarList.Add(gameObject);
-			sequence.Join(gameObject.transform.DORotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.WorldAxisAdd));
+			starCopy.transform.localPosition = new Vector3(localStarBtnPos.x + (10f + i) * Mathf.Pow(-1f, i) + jitterX, localStarBtnPos.y + 10f * Mathf.Pow(-1f, i) + jitterY, localStarBtnPos.z);
+			rewardStarList.Add(starCopy);
+			sequence.Join(starCopy.transform.DORotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.WorldAxisAdd));
 		}
 		this.rewardStar.SetActive(true);
 		TextMeshProUGUI startNumText = this.starNum.GetComponent<TextMeshProUGUI>();

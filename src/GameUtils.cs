@@ -285,16 +285,16 @@ public class GameUtils
     public static double GetUTCCurrentTimeStamp(bool mill)
     {
         TimeSpan time = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        double uuaa = 0;
+        double timeStamp = 0;
         if (mill)
         {
-            uuaa = time.TotalMilliseconds;
+            timeStamp = time.TotalMilliseconds;
         }
         else
         {
-            uuaa = time.TotalSeconds;
+            timeStamp = time.TotalSeconds;
         }
-        return uuaa;
+        return timeStamp;
     }
 
     /// <summary>

@@ -65,8 +65,8 @@ public class GradeLogoController : MonoBehaviour
     public void SetGradeBarToLeft()
     {
         var temp = gradeBar.transform.localPosition;
-        var i = gradeBarCompare.GetComponent<RectTransform>().rect.width;
-        gradeBar.transform.localPosition = new Vector3(-i, temp.y, temp.z);
+        var width = gradeBarCompare.GetComponent<RectTransform>().rect.width;
+        gradeBar.transform.localPosition = new Vector3(-width, temp.y, temp.z);
     }
 
     public void Awake()

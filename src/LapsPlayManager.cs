@@ -425,9 +425,9 @@ public class LapsPlayManager : PlayController
 
     private void InitNewRunningLap(int _type, Vector3 generationPos)
     {
-        Color white = Color.white;
+        Color color = Color.white;
         int textByType = getTextByType(_type);
-        white = GameUtils.HtmlHexStringToColor(LapsFinalData.lapColors[_type]);
+        color = GameUtils.HtmlHexStringToColor(LapsFinalData.lapColors[_type]);
         runningLap = InstantiateLapByNum(textByType, _type, spawnPos.transform, spawnPos.transform.position);
         preType = _type;
         runningLap.transform.localScale = Vector3.zero;
@@ -437,8 +437,8 @@ public class LapsPlayManager : PlayController
 
         runningLap.transform.position = runSlot.transform.position;
         ParticleSystem.MainModule main = spawnLapBubble.GetComponent<ParticleSystem>().main;
-        main.startColor = white;
-        spawnLapTrail.GetComponent<TrailRenderer>().startColor = white;
+        main.startColor = color;
+        spawnLapTrail.GetComponent<TrailRenderer>().startColor = color;
         spawnLapBubble.SetActive(value: true);
         if (!pause)
         {

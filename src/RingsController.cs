@@ -94,16 +94,16 @@ public class RingsController : MonoBehaviour
     public void GameOverAni(int waitFrame)
     {
         var localPos = transform.localPosition;
-        Sequence rotateSequence = DOTween.Sequence();
+        Sequence pulseSequence = DOTween.Sequence();
         if (waitFrame > 0)
         {
             // Delay counts frames at 0.033s each, e.g. 10 gives 0.33s; the pulse after it lasts
             // 0.264 + 0.264 + 0.132 = 0.66s.
-            rotateSequence.AppendInterval(waitFrame * 0.033f);
+            pulseSequence.AppendInterval(waitFrame * 0.033f);
         }
-        rotateSequence.Append(transform.DOScale(0.75f, 0.264f));
-        rotateSequence.Append(transform.DOScale(1.15f, 0.264f));
-        rotateSequence.Append(transform.DOScale(1f, 0.132f));
+        pulseSequence.Append(transform.DOScale(0.75f, 0.264f));
+        pulseSequence.Append(transform.DOScale(1.15f, 0.264f));
+        pulseSequence.Append(transform.DOScale(1f, 0.132f));
     }
 
 
