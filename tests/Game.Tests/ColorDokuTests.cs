@@ -53,7 +53,7 @@ public class ColorDokuTests : GameTest
         Run("wait 2");
     }
 
-    // ---- job 1: the level select ----
+    // ---- the level select ----
 
     [Fact]
     public void HomesButtonOpensTheLevelSelectWithOnlyTheFirstLevelOpen()
@@ -80,7 +80,7 @@ public class ColorDokuTests : GameTest
         Assert.Equal(3, PlayerPrefs.GetInt("playerCurrPage"));
     }
 
-    // ---- job 2: a level starts ----
+    // ---- a level starts ----
 
     [Fact]
     public void PickingALevelLaysOutItsTilesShuffledWithTheFixedOneLocked()
@@ -100,7 +100,7 @@ public class ColorDokuTests : GameTest
         Assert.All(tiles, t => Assert.Equal(new Vector3((t.actualX - 0.5f) * 2.4f, (t.actualY - 0.5f) * 2.4f, 0), t.transform.position));
     }
 
-    // ---- job 3: swaps, placed tiles, the level done ----
+    // ---- swaps, placed tiles, the level done ----
 
     [Fact]
     public void SwappingEveryTileToItsPlaceSolvesTheLevelAndShowsTheGroupsProgress()
@@ -173,7 +173,7 @@ public class ColorDokuTests : GameTest
         }
     }
 
-    // ---- job 4: the game-over panel ----
+    // ---- the game-over panel ----
 
     [Fact]
     public void NextAfterAGroupsLastLevelCelebratesAndStartsTheNextGroup()
@@ -269,7 +269,7 @@ public class ColorDokuTests : GameTest
         Assert.Equal("1/1000", Label("EndlessPage/ColorDoku/Best"));
     }
 
-    // ---- job 5: the gift box ----
+    // ---- the gift box ----
 
     [Fact]
     public void AFullGiftBoxPaysFifteenStarsAfterAVideoAndEmpties()
@@ -298,7 +298,7 @@ public class ColorDokuTests : GameTest
         Assert.Equal(45, PlayerPrefs.GetInt("dokuGiftStarsNum"));
     }
 
-    // ---- job 6: pause ----
+    // ---- pause ----
 
     [Fact]
     public void PauseStopsTheBoardAndLeadsBackToTheLevelSelect()

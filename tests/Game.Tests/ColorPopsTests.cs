@@ -52,7 +52,7 @@ public class ColorPopsTests : GameTest
 
     static readonly int[] Blocker = { 16, 32, 64, 128, 256, 512 };
 
-    // ---- job 1: a round starts ----
+    // ---- a round starts ----
 
     [Fact]
     public void TheFirstPlayIsTheLessonWhichTwoMergingShotsEnd()
@@ -79,7 +79,7 @@ public class ColorPopsTests : GameTest
         Assert.Equal(3, Lives);
     }
 
-    // ---- job 2: shooting and merging ----
+    // ---- shooting and merging ----
 
     [Fact]
     public void EqualNumbersMergeOntoTheTopBallAndUnheldBallsFall()
@@ -117,7 +117,7 @@ public class ColorPopsTests : GameTest
         Assert.Equal("15", Label("Bottom/BombProp/Price"));
     }
 
-    // ---- job 3: misses, lives and rows ----
+    // ---- misses, lives and rows ----
 
     [Fact]
     public void AMissCostsALifeAndTheLastOnePushesANewRowIn()
@@ -169,7 +169,7 @@ public class ColorPopsTests : GameTest
         Assert.Contains("150", Label("EndlessPage/ColorPops/Best"));
     }
 
-    // ---- job 4: levels ----
+    // ---- levels ----
 
     [Fact]
     public void TheScoreRaisesTheLevelAtItsThreshold()
@@ -181,7 +181,7 @@ public class ColorPopsTests : GameTest
         Assert.Same(PopsApplicationModel.levels[1], PopsApplicationModel.currLevel);
     }
 
-    // ---- job 5: the bomb prop ----
+    // ---- the bomb prop ----
 
     [Fact]
     public void TheBombCostsFifteenStarsThenDoublesAndAVideoGivesItFree()
@@ -201,7 +201,7 @@ public class ColorPopsTests : GameTest
         Assert.Equal("60", Label("Bottom/BombProp/Price"));
     }
 
-    // ---- job 6: pause ----
+    // ---- pause ----
 
     [Fact]
     public void PauseResumesOrRestarts()

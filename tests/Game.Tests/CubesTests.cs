@@ -63,7 +63,7 @@ public class CubesTests : GameTest
 
     static int ActiveCubes => Named("Board").GetComponentsInChildren<CubeController>().Length;
 
-    // ---- job 1: a round starts ----
+    // ---- a round starts ----
 
     [Theory]
     [InlineData(false)]
@@ -89,7 +89,7 @@ public class CubesTests : GameTest
         Assert.Equal("cubesRotateModel", ApplicationCubesModel.CurrentModel);
     }
 
-    // ---- job 2: merging ----
+    // ---- merging ----
 
     [Fact]
     public void TappingAGroupMergesItScoresAndRefillsTheBoard()
@@ -183,7 +183,7 @@ public class CubesTests : GameTest
         Assert.All(Board.Cast<CubeDesp>(), d => Assert.Equal(d._position, d.cube.transform.localPosition));
     }
 
-    // ---- job 3: props ----
+    // ---- props ----
 
     [Fact]
     public void MagnetPaidWithStarsAbsorbsItsColourAndDoublesItsPrice()
@@ -253,7 +253,7 @@ public class CubesTests : GameTest
         Assert.Equal(magnetPrice, ApplicationCubesModel.MagnetPropCostStarNum);
     }
 
-    // ---- job 4: stages and the gift box ----
+    // ---- stages and the gift box ----
 
     [Fact]
     public void PassedStagesFillTheGiftBoxWhichPaysFifteenStarsAfterAVideo()
@@ -276,7 +276,7 @@ public class CubesTests : GameTest
         Assert.False(stage.stageBoxClickable);
     }
 
-    // ---- job 5: pause ----
+    // ---- pause ----
 
     [Fact]
     public void PauseResumesTogglesMusicAndGoesHome()
@@ -299,7 +299,7 @@ public class CubesTests : GameTest
         Assert.False(ApplicationModel.openBgMusic); // the music stays off after a restart
     }
 
-    // ---- jobs 6 and 7: revive, game over ----
+    // ---- revive, game over ----
 
     [Fact]
     public void NoMovesOffersARevivingVideoThatRemovesOneCube()
@@ -414,7 +414,7 @@ public class CubesTests : GameTest
         Assert.Contains("250", Label("GameOver/SharePage/Desc"));
     }
 
-    // ---- job 8: the store ----
+    // ---- the store ----
 
     [Fact]
     public void TheStarCounterOpensTheStoreAndClosingItResumesTheRound()

@@ -59,7 +59,7 @@ public class DualMatchTests : GameTest
 
     static void SetSteps(int steps) => typeof(DualMatchGameManager).GetField("curr_steps_remain", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Play, steps);
 
-    // ---- job 1: a round starts ----
+    // ---- a round starts ----
 
     [Fact]
     public void AFirstPlayRunsTheTutorialToItsEndAndSavesIt()
@@ -94,7 +94,7 @@ public class DualMatchTests : GameTest
         Assert.All(Map.Cast<DualMatchBallController>().GroupBy(b => b.ScoreType), g => Assert.Equal(9, g.Count()));
     }
 
-    // ---- job 2: drag a path, merge ----
+    // ---- drag a path, merge ----
 
     [Theory]
     [InlineData("123", 6)]
@@ -141,7 +141,7 @@ public class DualMatchTests : GameTest
         Assert.Equal("20", Label("Steps/Left"));
     }
 
-    // ---- job 3: level pass, death ----
+    // ---- level pass, death ----
 
     [Fact]
     public void PassingAllGoalsMovesToTheNextLevelWithTheLeftoverStepsBonus()
@@ -175,7 +175,7 @@ public class DualMatchTests : GameTest
         Assert.Equal(5, (int)Field("curr_steps_remain"));
     }
 
-    // ---- job 4: props ----
+    // ---- props ----
 
     [Fact]
     public void DeletePaidWithStarsRemovesTheTappedBallIntoItsGoal()
@@ -223,7 +223,7 @@ public class DualMatchTests : GameTest
         Assert.False((bool)Field("needDelete"));
     }
 
-    // ---- job 5: high score, pause, store, home ----
+    // ---- high score, pause, store, home ----
 
     [Fact]
     public void GameOverSavesTheHighScoreWhichHomeShows()

@@ -16,7 +16,7 @@ public class HomeMainTests : GameTest
     static bool Shown(string name) => Named(name).activeInHierarchy;
     static void SignedInToday() => PlayerPrefs.SetString("lastdailycheck", JsonConvert.SerializeObject(DateTime.Now));
 
-    // ---- job 1: start ----
+    // ---- start ----
 
     [Fact]
     public void StartShowsTheStarBalanceAndEachGamesBestScores()
@@ -77,7 +77,7 @@ public class HomeMainTests : GameTest
         Assert.False(PlayerPrefs.HasKey("lastPlayGame"));
     }
 
-    // ---- job 2: pick a game ----
+    // ---- pick a game ----
 
     [Fact]
     public void GameButtonRecordsThePlayLoadsItsSceneAndMarksItLastPlayed()
@@ -123,7 +123,7 @@ public class HomeMainTests : GameTest
         Assert.Equal(CubeFinalData.ModelRotateName, ApplicationCubesModel.CurrentModel);
     }
 
-    // ---- job 8: grade ----
+    // ---- grade ----
 
     [Fact]
     public void GradeRisePaysItsStarsAndAtGradeFiveUnlocksTheChallengesWithThePopup()
@@ -162,7 +162,7 @@ public class HomeMainTests : GameTest
         Assert.Equal(15, Named("Grade").GetComponent<GradeController>().addStarNum);
     }
 
-    // ---- job 9: settings ----
+    // ---- settings ----
 
     [Fact]
     public void SoundSwitchSavesTheSettingAndSilencesTheButtons()
@@ -183,7 +183,7 @@ public class HomeMainTests : GameTest
         Assert.Equal("button", MasterAudio.LastPlayedSound);
     }
 
-    // ---- job 10: achievements ----
+    // ---- achievements ----
 
     [Fact]
     public void AchievementsSignInFirstThenOpenTheAchievementsUI()
@@ -198,7 +198,7 @@ public class HomeMainTests : GameTest
         Assert.Contains("home page user login success", log);
     }
 
-    // ---- job 11: exit ----
+    // ---- exit ----
 
     [Fact]
     public void EscapeAsksTheNativeExitDialogAndQuits()

@@ -68,7 +68,7 @@ public class LapsTests : GameTest
 
     static int[] Nums(int ring) => Enumerable.Range(0, ring == 0 ? 1 : ring * 6).Select(c => Board[ring, c].num).ToArray();
 
-    // ---- job 1: a round starts ----
+    // ---- a round starts ----
 
     [Fact]
     public void ARoundStartsWithTheInnerRingsFilledAndABallOrbiting()
@@ -84,7 +84,7 @@ public class LapsTests : GameTest
         Assert.True(Named("NextLap").activeInHierarchy);
     }
 
-    // ---- job 2: launching ----
+    // ---- launching ----
 
     [Fact]
     public void ABallFliesToTheInnermostFreeSlotOnItsLine()
@@ -112,7 +112,7 @@ public class LapsTests : GameTest
         Assert.Equal(2, Board[2, 0].num);
     }
 
-    // ---- job 3: merging ----
+    // ---- merging ----
 
     [Fact]
     public void ThreeEqualBallsMergeIntoTheNextNumberAndScore()
@@ -144,7 +144,7 @@ public class LapsTests : GameTest
         Assert.Equal("x1", Label("ComboProgress/Multiple"));
     }
 
-    // ---- job 4: the lap limit ----
+    // ---- the lap limit ----
 
     [Fact]
     public void ChallengeLapsRunOutIntoTheReviveOfferAndAReviveAddsTwelve()
@@ -171,7 +171,7 @@ public class LapsTests : GameTest
         Assert.Equal("+2次圈数", Label("AddLaps"));
     }
 
-    // ---- job 5: the bomb prop ----
+    // ---- the bomb prop ----
 
     [Fact]
     public void TheBombCostsTenStarsThenDoublesAndClearsItsNeighbours()
@@ -218,7 +218,7 @@ public class LapsTests : GameTest
         Assert.Equal(0, ApplicationModel.StarNum);
     }
 
-    // ---- job 6: game over ----
+    // ---- game over ----
 
     [Theory]
     [InlineData(false)]
@@ -253,7 +253,7 @@ public class LapsTests : GameTest
         }
     }
 
-    // ---- job 7: pause and store ----
+    // ---- pause and store ----
 
     [Fact]
     public void PauseStopsTheOrbitUntilResumeAndHomeLeaves()
@@ -295,7 +295,7 @@ public class LapsTests : GameTest
         Assert.False(Named("PostLevel").activeSelf);
     }
 
-    // ---- job 8: the lesson ----
+    // ---- the lesson ----
 
     [Fact]
     public void TheFirstEndlessPlayRunsTheLessonThenStartLoadsLaps()

@@ -83,7 +83,7 @@ public class LoopsTests : GameTest
         Batch((L, Green));
     }
 
-    // ---- job 1: a round starts ----
+    // ---- a round starts ----
 
     [Fact]
     public void FirstTimedPlayRunsTheFourStepTutorialThenOneBarRunsToEmpty()
@@ -123,7 +123,7 @@ public class LoopsTests : GameTest
         Assert.Equal("ringEndLessModel", ApplicationRingModel.CurrentModel);
     }
 
-    // ---- job 2: dragging ----
+    // ---- dragging ----
 
     [Fact]
     public void ADraggedRingGoesWhereItsSizeIsFreeElseFliesBack()
@@ -140,7 +140,7 @@ public class LoopsTests : GameTest
         Assert.Single(Waiting);
     }
 
-    // ---- job 3: clearing and scoring ----
+    // ---- clearing and scoring ----
 
     [Fact]
     public void ChainedClearsScoreRingsTimesAGrowingMultiplierWhichAMoveWithoutAClearResets()
@@ -177,7 +177,7 @@ public class LoopsTests : GameTest
         Assert.Equal(0, RingsOnBoard);
     }
 
-    // ---- job 4: batches and no room ----
+    // ---- batches and no room ----
 
     [Fact]
     public void UsingTheLastRingOnABoardWithNoEmptyAnchorBringsThreeSinglesThatFit()
@@ -199,7 +199,7 @@ public class LoopsTests : GameTest
         Assert.True(Shown("Resurrection"));
     }
 
-    // ---- job 5: the timed mode's bar ----
+    // ---- the timed mode's bar ----
 
     [Fact]
     public void TheBarFallsRisesWithAClearWarnsBelowTwoThirdsAndEndsInTheReviveOffer()
@@ -239,7 +239,7 @@ public class LoopsTests : GameTest
         Assert.InRange(y - Bar, 0.95f, 1.05f);
     }
 
-    // ---- job 6: props ----
+    // ---- props ----
 
     [Fact]
     public void TheWandPaidWithStarsRemovesItsColourAndDoublesItsPrice()
@@ -331,7 +331,7 @@ public class LoopsTests : GameTest
         Assert.Equal(third, ApplicationRingModel.SameColorPropCostStar);
     }
 
-    // ---- job 7: revive, game over ----
+    // ---- revive, game over ----
 
     [Fact]
     public void AReviveByVideoClearsNineRingsAndBringsANewBatch()
@@ -393,7 +393,7 @@ public class LoopsTests : GameTest
         Assert.Equal(stars, ApplicationRingModel.GetBaseStar());
     }
 
-    // ---- job 8: pause and the store ----
+    // ---- pause and the store ----
 
     [Fact]
     public void PauseResumesTogglesMusicRestartsAndGoesHome()
