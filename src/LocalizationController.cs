@@ -20,27 +20,8 @@ public class LocalizationController : MonoBehaviour
             string text = txt.text;
             // The untranslated text is itself the lookup key.
             string result = i18n.__(text);
-            string formatTxt = string.Empty;
-            // Locales not listed get no font tag and keep the component's font.
-            switch (Mgl.I18n.CurrentLocale)
-            {
-                case "zh-tw":
-                    // TextMeshPro rich-text tag that selects a font asset by name.
-                    formatTxt = "<font=\"zh_tw_SDF\">";
-                    break;
-                case "ja":
-                    formatTxt = "<font=\"ja_SDF\">";
-                    break;
-                case "ko":
-                    formatTxt = "<font=\"ko_SDF\">";
-                    break;
-                case "ru":
-                    formatTxt = "<font=\"ru_SDF\">";
-                    break;
-                default:
-                    break;
-            }
-            // A null result leaves the original text untouched.
+            // A null result leaves the original text untouched. UI Text does not read TextMeshPro's
+            // font tag, so the translation goes in without one.
             if (result != null)
             {
                 txt.text = result;
@@ -54,9 +35,11 @@ public class LocalizationController : MonoBehaviour
                 string text = TextMeshProUGUI.text;
                 string result = i18n.__(text);
                 string formatTxt = string.Empty;
+                // Locales not listed get no font tag and keep the component's font.
                 switch (Mgl.I18n.CurrentLocale)
                 {
                     case "zh-tw":
+                        // TextMeshPro rich-text tag that selects a font asset by name.
                         formatTxt = "<font=\"zh_tw_SDF\">";
                         break;
                     case "ja":
