@@ -91,8 +91,8 @@ public class StartGame : MonoBehaviour
         {
             return;
         }
-        // AddListener stacks: every reopen adds another listener to the same button, so a click
-        // runs all of them.
+        // Every reopen sets the button again, so its earlier listener is removed first.
+        _curModelGo.GetComponent<Button>().onClick.RemoveAllListeners();
         _curModelGo.GetComponent<Button>().onClick.AddListener(() =>
         {
             curModel = _curModel;
@@ -106,8 +106,8 @@ public class StartGame : MonoBehaviour
         setPanelByType(PanelType.LevelsPanel);
         getLevelsByType(_curBtnModel);
         resetBtnsCntPerPage();
-        // Only the first page is filled here; the paging index curPageIndex is not reset, so
-        // arrows continue from any earlier page.
+        // Only the first page is filled here, so the arrows page on from it.
+        curPageIndex = 0;
         for (int i = 0; i < LevelBtnsCountPerPage; i++)
         {
             levelGOList[i].SetActive(true);
@@ -126,8 +126,8 @@ public class StartGame : MonoBehaviour
         {
             _curBtnLevel.transform.DOScale(1f, 0.4f);
         }).SetDelay((_curLevel % LevelBtnsCountPerPage) * 0.09f);
-        // Listeners accumulate on pooled buttons, so after paging one button may load several
-        // levels per click.
+        // Pooled buttons are set again on each page, so a click loads only the level shown.
+        _curBtnLevel.GetComponent<Button>().onClick.RemoveAllListeners();
         _curBtnLevel.GetComponent<Button>().onClick.AddListener(() =>
         {
             loadSceneByLevel_Model(_curLevel + 1, _curBtnModel);

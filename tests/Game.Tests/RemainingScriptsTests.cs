@@ -35,7 +35,9 @@ public class RemainingScriptsTests : GameTest
         Assert.False(Named("PlayPage").activeSelf);
         Assert.Equal(5, Named("SelectModelPage").transform.childCount);
         string FirstLabel() => Named("SelectLevelPage").transform.GetChild(0).GetComponentInChildren<UnityEngine.UI.Text>().text;
+        Run("click ReturnButton", "click PlayButton"); // the mode list is set again
         Run("click SelectModelPage/Mode(Clone)"); // simple: six groups of 50 levels, 20 a page
+        Assert.Single(Log.ToString().Split('\n'), l => l.StartsWith("_curBtnModel is Simple"));
         Assert.Equal("1", FirstLabel());
         for (int page = 1; page < 16; page++) Run("click RightArrow");
         Assert.Equal("281", FirstLabel());
@@ -44,14 +46,18 @@ public class RemainingScriptsTests : GameTest
         Run("click ReturnButton");
         Assert.True(Named("SelectModelPage").activeSelf);
         Assert.False(Named("SelectLevelPage").activeSelf);
-        Run("click SelectModelPage/Mode(Clone)");
-        // Levels are ordered by their number in the group: the seventh button is a simple group's level 2.
+        Named("SelectModelPage").transform.GetChild(3).GetComponent<UnityEngine.UI.Button>().onClick.Invoke(); // master: 200 levels
+        Run("click RightArrow");
+        Assert.Equal("21", FirstLabel()); // another mode starts again from its first page
+        Run("click LeftArrow");
+        // Levels are ordered by their number in the group: the seventh button is a master group's level 2,
+        // whatever the pooled button showed before.
         Named("SelectLevelPage").transform.GetChild(6).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Run("wait 1");
         Assert.Equal("ColorDoku", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.True(Named("GamePanel").activeSelf);
         Assert.Equal(2, ColorDokuApplicationModel.Currlevel.levelId);
-        Assert.StartsWith("simple", ColorDokuApplicationModel.CurrGroup.category);
+        Assert.StartsWith("master", ColorDokuApplicationModel.CurrGroup.category);
     }
 
     [Fact]
